@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
+{
+    public interface IApplicationLogic
+    {
+        /// <summary>
+        /// Returns whether the token is valid together with the targets it allows.
+        /// </summary>
+        Task<(bool, ICollection<TargetEntry>)> ValidateTokenAsync(string token);
+
+        Task<string> GetCustomerAsync(string token);
+
+        void VisitDraberoWebsite();
+
+        void InitializeDirectoryWatchers();
+
+        void StopDirectoryWatchers();
+
+        (bool IsValid, bool HasWarning) ValidateDirectoryConfiguration(string directory);
+
+        IImportEntryCollection ImportEntryCollection { get; }
+
+        void RemoveOldLogEntries();
+
+        void ShowImprint();
+
+        void ShowDataProtectionStatement();
+
+        void ShowLegalInfo();
+
+        void ShowDocs();
+
+        void ShowLegalCompliance();
+
+        void InitializeStorageImport();
+
+        void StopStorageImport();
+    }
+}
