@@ -81,7 +81,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
                 var value = key.GetValue(ApplicationNameBase) as string;
                 // The bare "FentavanFileAgent" entry is removed when its command contains this
                 // environment's name; a PRD command lacks the suffix and is left in place.
-                if (!string.IsNullOrEmpty(value) && value.Contains(ApplicationNameBase + AppEnvironment, StringComparison.OrdinalIgnoreCase))
+                if (!string.IsNullOrEmpty(value) && value.IndexOf(ApplicationNameBase + AppEnvironment, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     // if there is any autostart registered for this application with the same environment remove it
                     SetAutostart(false, PrdEnvironmentKey);

@@ -37,9 +37,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
 
                         foreach (var dtConfig in _Config.DirectoryTargetConfigs)
                         {
-                            if (dtConfig.Target == TargetType.Local && dtConfig.TargetAction == TargetActionType.CreateOptimizationplan)
+                            if (dtConfig.Target == TargetType.ProductionManager && dtConfig.TargetAction == TargetActionType.Feedback)
                             {
-                                dtConfig.Target = TargetType.FileSystem;
+                                dtConfig.Target = TargetType.ProductionAssist;
                             }
                         }
                     }
@@ -118,7 +118,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
             }
             else
             {
-                AddTargetDirectoryConfig(new DirectoryTargetConfig { Id = configurationId, Target = selectedTarget, AfterUploadAction = FileActionType.Nothing });
+                AddTargetDirectoryConfig(new DirectoryTargetConfig { Id = configurationId, Target = selectedTarget, AfterUploadAction = FileActionType.None });
             }
             SaveConfig();
         }
@@ -286,7 +286,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 case ControlScope.Password:
                     configuration.StorageImportParameters.Password = payload.Value?.EncodeTo64();
                     break;
-                case ControlScope.DatabaseName:
+                case ControlScope.Database:
                     configuration.StorageImportParameters.Database = payload.Value;
                     break;
                 case ControlScope.UnitSystem:
@@ -331,9 +331,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
         {
             if(
                 string.IsNullOrEmpty(dtConfig.Directory) 
-                || dtConfig.Target == TargetType.Undefined
-                || dtConfig.AfterUploadAction == FileActionType.Undefined 
-                || dtConfig.TargetAction == TargetActionType.Undefined)
+                || dtConfig.Target == TargetType.None
+                || dtConfig.AfterUploadAction == FileActionType.None 
+                || dtConfig.TargetAction == TargetActionType.None)
             {
                 if(dtConfig.Target != TargetType.None)
                 {
@@ -341,7 +341,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 }
             }
 
-            if(dtConfig.TargetAction == TargetActionType.CreateOptimizationplan)
+            if(dtConfig.TargetAction == TargetActionType.Feedback)
             {
                 if(dtConfig.FeedbackWorkplace == null || string.IsNullOrEmpty(dtConfig.FeedbackWorkplace.Id))
                 {
@@ -349,7 +349,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 }
             }
 
-            if(dtConfig.TargetAction == TargetActionType.ImportJsonfileOrPackage)
+            if(dtConfig.TargetAction == TargetActionType.ImportViaTemplate)
             {
                 if(dtConfig.ImportTemplate == null || string.IsNullOrEmpty(dtConfig.ImportTemplate.Id))
                 {
@@ -361,15 +361,15 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 || dtConfig.ImportMachine == null || string.IsNullOrEmpty(dtConfig.ImportMachine.Id)
                 || dtConfig.ImportParameters == null || string.IsNullOrEmpty(dtConfig.ImportParameters.Id);
 
-            if ((dtConfig.TargetAction == TargetActionType.ImportTool
-                || dtConfig.TargetAction == TargetActionType.ImportToolAndCreateCutplan
-                || dtConfig.TargetAction == TargetActionType.ImportandAssignToolsPackage
-                || dtConfig.TargetAction == TargetActionType.ImportandAssignNestingPackage) && importFieldsEmpty)
+            if ((dtConfig.TargetAction == TargetActionType.OptimizationImportViaTemplate
+                || dtConfig.TargetAction == TargetActionType.OptimizationImportAndStart
+                || dtConfig.TargetAction == TargetActionType.OptimizationNestingImportViaTemplate
+                || dtConfig.TargetAction == TargetActionType.OptimizationNestingImportAndStart) && importFieldsEmpty)
             {
                 return false;
             }
 
-            if(dtConfig.Target == TargetType.Webservice)
+            if(dtConfig.Target == TargetType.ProductionAssistCutting)
             {
                 if(dtConfig.ImportTemplate == null || string.IsNullOrEmpty(dtConfig.ImportTemplate.Id))
                 {
@@ -385,7 +385,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.Database)
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.UnitSystem);
 
-            if (dtConfig.TargetAction == TargetActionType.LoadIndividualSheetsMate && RemoteDBFieldsEmpty)
+            if (dtConfig.TargetAction == TargetActionType.ImportViaWoodStore && RemoteDBFieldsEmpty)
             {
                 return false;
             }

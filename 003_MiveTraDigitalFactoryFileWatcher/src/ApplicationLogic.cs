@@ -76,16 +76,16 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     GetWorkplacesAction = () => Task.Run(() => GetWorkplacesAsync(token)).Result;
                 }
 
-                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.ProductionImport))
+                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.IndustryDigitalization))
                 {
                     GetProductionTemplatesAction = () => Task.Run(() => GetTemplatesAsync(token)).Result;
                 }
 
-                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.OptimizationImport))
+                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.Optimization))
                 {
                     GetOptimizationTemplatesAction = targetActionType => Task.Run(() => GetOptimizationTemplatesAsync(token, targetActionType)).Result;
                     // The optimization group ignores the action type for machines and parameters,
-                    // so the default Unknown applies and they are filtered to CuttingIKP.
+                    // so the default None applies and they are filtered to CuttingIKP.
                     GetOptimizationMachinesAction = targetActionType => Task.Run(() => GetOptimizationMachinesAsync(token)).Result;
                     GetOptimizationParametersAction = targetActionType => Task.Run(() => GetOptimizationParametersAsync(token)).Result;
 
@@ -95,7 +95,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 // This is checked after OptimizationImport. When a token has both groups, these
                 // assignments replace the optimization delegates with ones that pass the action
                 // type through.
-                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.NestingImport))
+                if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.Nesting))
                 {
                     GetOptimizationTemplatesAction = targetActionType => Task.Run(() => GetOptimizationTemplatesAsync(token, targetActionType)).Result;
                     GetOptimizationMachinesAction = targetActionType => Task.Run(() => GetOptimizationMachinesAsync(token, targetActionType)).Result;
@@ -239,6 +239,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     _logger.LogInformation(e, "Cannot monitor directory '{path}' due to unauthorized access.", directory);
                     return (true, false);
                 }
+                catch (PlatformNotSupportedException)
+                {
+                }
                 return (true, true);
             }
 
@@ -291,7 +294,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             _StorageImportManager.StopStorageImport();
         }
 
-        internal async Task<IEnumerable<ImportTemplate>?> GetOptimizationTemplatesAsync(string token, TargetActionType targetActionType = TargetActionType.Unknown)
+        internal async Task<IEnumerable<ImportTemplate>?> GetOptimizationTemplatesAsync(string token, TargetActionType targetActionType = TargetActionType.None)
         {
             try
             {
@@ -299,17 +302,17 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                 var templates = await service.GetImportTemplates(GetTemplateTypeByTargetAction(targetActionType));
 
-                // The default filter applies to cutting and Unknown and does an exact,
+                // The default filter applies to cutting and None and does an exact,
                 // case-sensitive match against the cutting extensions.
                 Func<ImportTemplate, bool> templateTypeFilter = t => _SupportedCuttingImportExtensions.Any(t.FileExtension.Equals);
                 switch (targetActionType)
                 {
-                    case TargetActionType.CuttingXYR:
+                    case TargetActionType.SendToProductionAssist:
                         // XYR-Cutting will only support SAW imports
                         templateTypeFilter = t => t.FileExtension.Equals("saw", StringComparison.OrdinalIgnoreCase);
                         break;
-                    case TargetActionType.NestingFilter:
-                    case TargetActionType.NestingParts:
+                    case TargetActionType.OptimizationNestingImportViaTemplate:
+                    case TargetActionType.OptimizationNestingImportAndStart:
                         // Nesting uses Contains instead of Equals, so an extension such as "mprx"
                         // also matches "mpr".
                         templateTypeFilter = t => _SupportedNestingImportExtensions.Any(t.FileExtension.Contains);
@@ -328,22 +331,22 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         }
 
         /// <summary>
-        /// Only the two nesting actions map to Nesting. Every other value, including Unknown and
-        /// CuttingXYR, maps to Cutting.
+        /// Only the two nesting actions map to Nesting. Every other value, including None and
+        /// SendToProductionAssist, maps to Cutting.
         /// </summary>
         internal static ApiGateway.Client.Optimization.ImportTemplateType GetTemplateTypeByTargetAction(TargetActionType targetActionType)
         {
             switch (targetActionType)
             {
-                case TargetActionType.NestingFilter:
-                case TargetActionType.NestingParts:
+                case TargetActionType.OptimizationNestingImportViaTemplate:
+                case TargetActionType.OptimizationNestingImportAndStart:
                     return ApiGateway.Client.Optimization.ImportTemplateType.Nesting;
                 default:
                     return ApiGateway.Client.Optimization.ImportTemplateType.Cutting;
             }
         }
 
-        internal async Task<IEnumerable<ImportParameterMachine>?> GetOptimizationMachinesAsync(string token, TargetActionType targetActionType = TargetActionType.Unknown)
+        internal async Task<IEnumerable<ImportParameterMachine>?> GetOptimizationMachinesAsync(string token, TargetActionType targetActionType = TargetActionType.None)
         {
             try
             {
@@ -360,7 +363,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             }
         }
 
-        internal async Task<IEnumerable<ImportParameter>?> GetOptimizationParametersAsync(string token, TargetActionType targetActionType = TargetActionType.Unknown)
+        internal async Task<IEnumerable<ImportParameter>?> GetOptimizationParametersAsync(string token, TargetActionType targetActionType = TargetActionType.None)
         {
             try
             {
@@ -381,13 +384,13 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// Nesting actions keep only NestingIKP entries; every other action type keeps only
         /// CuttingIKP entries. A null importData makes Where throw ArgumentNullException.
         /// </summary>
-        private static IEnumerable<T>? FilterImportParameters<T>(IEnumerable<T>? importData, TargetActionType targetActionType = TargetActionType.Unknown) where T : ImportParameter
+        private static IEnumerable<T>? FilterImportParameters<T>(IEnumerable<T>? importData, TargetActionType targetActionType = TargetActionType.None) where T : ImportParameter
         {
             Func<T, bool> importTypefilter = p => p.ImportType == ApiGateway.Client.OptimizationImportType.CuttingIKP;
             switch (targetActionType)
             {
-                case TargetActionType.NestingFilter:
-                case TargetActionType.NestingParts:
+                case TargetActionType.OptimizationNestingImportViaTemplate:
+                case TargetActionType.OptimizationNestingImportAndStart:
                     importTypefilter = p => p.ImportType == ApiGateway.Client.OptimizationImportType.NestingIKP;
                     break;
             }

@@ -37,7 +37,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// Steps that would be validated for the target configuration against the execution token.
         /// </summary>
         private readonly ICollection<GatewayActionGroup> _ActionGroupsToValidate = 
-            new List<GatewayActionGroup> { GatewayActionGroup.Production, GatewayActionGroup.Simulation };
+            new List<GatewayActionGroup> { GatewayActionGroup.Optimization, GatewayActionGroup.Nesting };
 
         private readonly IProductionImportService _ImportService;
         private readonly IProductionFeedbackService _ProductionService;
@@ -167,10 +167,10 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 {
                     // Asynchronous targets poll the remote import state using the stored
                     // CorrelationId.
-                    if ((_DirectoryTargetConfig.Target == TargetType.ExternalServices
-                         || _DirectoryTargetConfig.Target == TargetType.DigitalTwinNesting
-                         || _DirectoryTargetConfig.Target == TargetType.DigitalTwinCutting)
-                        && _DirectoryTargetConfig.TargetAction == TargetActionType.None)
+                    if ((_DirectoryTargetConfig.Target == TargetType.ProductionManager
+                         || _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting
+                         || _DirectoryTargetConfig.Target == TargetType.IntelliDivide)
+                        && _DirectoryTargetConfig.TargetAction == TargetActionType.Import)
                     {
                         var e = await HandleImportFilesAsync(file);
                         if (e != null)
@@ -179,20 +179,20 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                         }
                     }
 
-                    var isDigitalTwinWithNesting = (_DirectoryTargetConfig.Target == TargetType.DigitalTwinCutting
-                        && (_DirectoryTargetConfig.TargetAction == TargetActionType.BECImportTemplate
-                            || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndOptimizationTemplate));
+                    var isDigitalTwinWithNesting = (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
+                        && (_DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportViaTemplate
+                            || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportAndStart));
 
-                    var isDigitalTwinControllerNestingOrSet = _DirectoryTargetConfig.Target == TargetType.DigitalTwinNesting
-                        && (_DirectoryTargetConfig.TargetAction == TargetActionType.BECImportNestingTemplate
-                            || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndNestingTemplate);
+                    var isDigitalTwinControllerNestingOrSet = _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting
+                        && (_DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportViaTemplate
+                            || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportAndStart);
 
-                    var isDigitalTwinAssistCutting = _DirectoryTargetConfig.Target == TargetType.ProductionAssist
-                        && _DirectoryTargetConfig.TargetAction == TargetActionType.InsertCuttingOrderInProductionAssist;
+                    var isDigitalTwinAssistCutting = _DirectoryTargetConfig.Target == TargetType.ProductionAssistCutting
+                        && _DirectoryTargetConfig.TargetAction == TargetActionType.SendToProductionAssist;
 
                     // Template and Production Assist targets already hold their final state in the
                     // .info file, so that file is evaluated directly.
-                    if ((_DirectoryTargetConfig.Target == TargetType.ExternalServices && _DirectoryTargetConfig.TargetAction == TargetActionType.ImportTemplateFile)
+                    if ((_DirectoryTargetConfig.Target == TargetType.ProductionManager && _DirectoryTargetConfig.TargetAction == TargetActionType.ImportViaTemplate)
                         || isDigitalTwinWithNesting
                         || isDigitalTwinAssistCutting
                         || isDigitalTwinControllerNestingOrSet)
@@ -243,7 +243,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             _Stopwatch.Restart();
             // Each .info file of a workplace is answered with its own copy of the combined request
             // for that key, and the service result is written into every one of those files.
-            foreach (var (key, (fileList, request, _)) in fileRequestMapping)
+            foreach (var (key, (fileList, request, _)) in fileRequestMapping.Select(p => (p.Key, p.Value)))
             {
                 for (var counter = 0; counter < fileList.Count; counter++)
                 {
@@ -314,7 +314,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             var mappingWorkplaceRequest = new Dictionary<string, (IList<FileInfo> files, FeedbackRequest request, FeedbackResult result)>();
             foreach (var file in fileInfos)
             {
-                if (_DirectoryTargetConfig.Target == TargetType.FeedbackPps && _DirectoryTargetConfig.TargetAction == TargetActionType.ConfirmFeedbackPps)
+                if (_DirectoryTargetConfig.Target == TargetType.ProductionAssist && _DirectoryTargetConfig.TargetAction == TargetActionType.Feedback)
                 {
                     // The .info path minus ".info" is the running data file, for example
                     // "x.hol.info" becomes "x.hol". FileNotFoundException is thrown if that file
@@ -375,12 +375,12 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             try
             {
                 ImportDetails importDetails = null;
-                if (_DirectoryTargetConfig.Target == TargetType.ExternalServices)
+                if (_DirectoryTargetConfig.Target == TargetType.ProductionManager)
                 {
                     importDetails = await _ImportService.GetImportStateAsync(info.CorrelationId, _DirectoryTargetConfig);
                 }
-                else if (_DirectoryTargetConfig.Target == TargetType.DigitalTwinCutting
-                    || _DirectoryTargetConfig.Target == TargetType.DigitalTwinNesting)
+                else if (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
+                    || _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting)
                 {
                     importDetails = await _OptimizationImportService.GetImportStateAsync(info.CorrelationId, _DirectoryTargetConfig);
                 }
@@ -516,14 +516,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                 // PPS feedback reports the workplace and the ids. BEC template imports append the
                 // returned link.
-                if (_DirectoryTargetConfig.TargetAction == TargetActionType.ConfirmFeedbackPps && fileImportInfo.Ids != null)
+                if (_DirectoryTargetConfig.TargetAction == TargetActionType.Feedback && fileImportInfo.Ids != null)
                 {
                     importStatus.State = string.Format(CultureInfo.CurrentCulture, Res.ImportEntryImportFeedbackSucceeded, fileImportInfo.Workplace, string.Join(", ", fileImportInfo?.Ids));
                 }
-                else if (_DirectoryTargetConfig.TargetAction == TargetActionType.BECImportTemplate
-                    || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndOptimizationTemplate
-                    || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportNestingTemplate
-                    || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndNestingTemplate)
+                else if (_DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportViaTemplate
+                    || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportAndStart
+                    || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportViaTemplate
+                    || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportAndStart)
                 {
                     importStatus.State = Res.ImportEntryImportSucceeded + Environment.NewLine + "Link:" + fileImportInfo.Link;
                 }
@@ -578,7 +578,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                     FileImportInfo importInfo = null;
 
-                    if (_DirectoryTargetConfig.Target == TargetType.ExternalServices && _DirectoryTargetConfig.TargetAction == TargetActionType.None)
+                    if (_DirectoryTargetConfig.Target == TargetType.ProductionManager && _DirectoryTargetConfig.TargetAction == TargetActionType.Import)
                     {
                         using (var fs = file.OpenRead())
                         {
@@ -593,7 +593,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                             };
                         }
                     }
-                    else if (_DirectoryTargetConfig.Target == TargetType.ExternalServices && _DirectoryTargetConfig.TargetAction == TargetActionType.ImportTemplateFile)
+                    else if (_DirectoryTargetConfig.Target == TargetType.ProductionManager && _DirectoryTargetConfig.TargetAction == TargetActionType.ImportViaTemplate)
                     {
                         using (var fs = file.OpenRead())
                         {
@@ -612,7 +612,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                             };
                         }
                     }
-                    else if (_DirectoryTargetConfig.Target == TargetType.FeedbackPps && _DirectoryTargetConfig.TargetAction == TargetActionType.ConfirmFeedbackPps)
+                    else if (_DirectoryTargetConfig.Target == TargetType.ProductionAssist && _DirectoryTargetConfig.TargetAction == TargetActionType.Feedback)
                     {
                         importInfo = new FileImportInfo()
                         {
@@ -631,14 +631,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                             Timestamp = DateTime.Now
                         });
                     }
-                    else if (_DirectoryTargetConfig.Target == TargetType.DigitalTwinCutting
-                        || _DirectoryTargetConfig.Target == TargetType.DigitalTwinNesting)
+                    else if (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
+                        || _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting)
                     {
                         var optimizationImportInfo = await ProcessOptimizationImport(file, originalFileName);
                         importInfo = optimizationImportInfo;
                     }
-                    else if (_DirectoryTargetConfig.Target == TargetType.ProductionAssist && 
-                        _DirectoryTargetConfig.TargetAction == TargetActionType.InsertCuttingOrderInProductionAssist)
+                    else if (_DirectoryTargetConfig.Target == TargetType.ProductionAssistCutting && 
+                        _DirectoryTargetConfig.TargetAction == TargetActionType.SendToProductionAssist)
                     {
                         var processingAssistInfo = await ProcessProductionAssistCutting(file, originalFileName);
                         importInfo = processingAssistInfo;
@@ -898,40 +898,40 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 return string.Empty;
             }
 
-            if (targetConfig.Target == TargetType.ExternalServices)
+            if (targetConfig.Target == TargetType.ProductionManager)
             {
                 switch (targetConfig.TargetAction)
                 {
-                    case TargetActionType.None:
+                    case TargetActionType.Import:
                         return "*.zip";
-                    case TargetActionType.ImportTemplateFile:
+                    case TargetActionType.ImportViaTemplate:
                         {
                             var ext = targetConfig.ImportTemplate?.FileExtension;
                             if (string.IsNullOrEmpty(ext))
                                 return null;
                             // An extension setting such as "a-b" names several extensions, which
                             // are expected inside a zip file.
-                            return ext.Split("-").Count() > 1 ? "*.zip" : "*." + ext; /*ZipImport only for mutiple file extensions*/
+                            return ext.Split('-').Count() > 1 ? "*.zip" : "*." + ext; /*ZipImport only for mutiple file extensions*/
                         }
 
                     default:
                         return string.Empty;
                 }
             }
-            else if (targetConfig.Target == TargetType.FeedbackPps)
+            else if (targetConfig.Target == TargetType.ProductionAssist)
             {
                 switch (targetConfig.TargetAction)
                 {
-                    case TargetActionType.ConfirmFeedbackPps:
+                    case TargetActionType.Feedback:
                         return "*.hol";
                     default:
                         return string.Empty;
                 }
             }
-            else if (targetConfig.Target == TargetType.DigitalTwinCutting)
+            else if (targetConfig.Target == TargetType.IntelliDivide)
             {
-                var useImportTemplate = targetConfig.TargetAction == TargetActionType.BECImportTemplate
-                                        || targetConfig.TargetAction == TargetActionType.BECImportAndOptimizationTemplate;
+                var useImportTemplate = targetConfig.TargetAction == TargetActionType.OptimizationImportViaTemplate
+                                        || targetConfig.TargetAction == TargetActionType.OptimizationImportAndStart;
                 if (useImportTemplate)
                 {
                     var ext = targetConfig.ImportTemplate?.FileExtension;
@@ -942,11 +942,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 // cutting action watches zip files.
                 return useImportTemplate ? string.Empty : "*.zip";
             }
-            else if (targetConfig.Target == TargetType.ProductionAssist)
+            else if (targetConfig.Target == TargetType.ProductionAssistCutting)
             {
                 return "*.saw";
             }
-            else if (targetConfig.Target == TargetType.DigitalTwinNesting)
+            else if (targetConfig.Target == TargetType.IntelliDivideNesting)
             {
                 return "*.zip";
             }
@@ -1097,7 +1097,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         private async Task<FileImportInfo> ProcessOptimizationImport(FileInfo file, string originalFileName)
         {
             FileImportInfo importInfo;
-            if (_DirectoryTargetConfig.TargetAction == TargetActionType.None)
+            if (_DirectoryTargetConfig.TargetAction == TargetActionType.Import)
             {
                 using (var fs = file.OpenRead())
                 {
@@ -1120,8 +1120,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                     // The two "And" actions ask the service to run optimization or nesting after
                     // the import.
-                    var withOptimization = _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndOptimizationTemplate
-                           || _DirectoryTargetConfig.TargetAction == TargetActionType.BECImportAndNestingTemplate;
+                    var withOptimization = _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportAndStart
+                           || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportAndStart;
                     var optimizationImportDetails = await _OptimizationImportService.ExecuteImportViaTemplateAsync(importFile, _DirectoryTargetConfig, withOptimization);
 
                     importInfo = new FileImportInfo()

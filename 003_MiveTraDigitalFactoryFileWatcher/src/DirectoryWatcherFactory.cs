@@ -28,11 +28,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         {
             if (directoryTargetConfig != null)
             {
-                if (directoryTargetConfig.Target == TargetType.OptimizationPattern
-                    || directoryTargetConfig.Target == TargetType.OptimizationProject
-                    || directoryTargetConfig.Target == TargetType.SplittedOptimizationPattern
-                    || directoryTargetConfig.Target == TargetType.ProductionData
-                    || directoryTargetConfig.Target == TargetType.PRO)
+                if (directoryTargetConfig.Target == TargetType.ProductionManager
+                    || directoryTargetConfig.Target == TargetType.IntelliDivide
+                    || directoryTargetConfig.Target == TargetType.ProductionAssistCutting
+                    || directoryTargetConfig.Target == TargetType.IntelliDivideNesting
+                    || directoryTargetConfig.Target == TargetType.ProductionAssist)
                     return new DirectoryWatcher(this._NotificationProvider, importService, productionService, optimizationService,
                             commonService, directoryTargetConfig, configFeedbackCacheIntervalInSeconds, this._logger);
             }

@@ -35,7 +35,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             // Returns null, meaning no correlation id, when the file or config is missing, or when
             // the target is neither Optimization nor UnspecifiedImport and the action is not
             // Import.
-            if ((file == null) || (targetConfig == null) || ((targetConfig.Target != TargetType.Optimization) && (targetConfig.Target != TargetType.UnspecifiedImport) && (targetConfig.TargetAction != TargetActionType.Import)))
+            if ((file == null) || (targetConfig == null) || ((targetConfig.Target != TargetType.IntelliDivide) && (targetConfig.Target != TargetType.IntelliDivideNesting) && (targetConfig.TargetAction != TargetActionType.Import)))
             {
                 return null;
             }
@@ -49,7 +49,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// <inheritdoc/>
         public async Task<ImportDetails> GetImportStateAsync(string correlationId, DirectoryTargetConfig targetConfig)
         {
-            if (string.IsNullOrEmpty(correlationId) || (targetConfig == null) || ((targetConfig.Target != TargetType.Optimization) && (targetConfig.Target != TargetType.UnspecifiedImport) && (targetConfig.TargetAction != TargetActionType.Import)))
+            if (string.IsNullOrEmpty(correlationId) || (targetConfig == null) || ((targetConfig.Target != TargetType.IntelliDivide) && (targetConfig.Target != TargetType.IntelliDivideNesting) && (targetConfig.TargetAction != TargetActionType.Import)))
             {
                 return null;
             }
@@ -63,7 +63,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         {
             // Unlike the zip path, a rejected request here returns a Failed result rather than
             // null, so callers can read State directly.
-            if ((file == null) || (targetConfig == null) || ((targetConfig.Target != TargetType.Optimization) && (targetConfig.Target != TargetType.UnspecifiedImport) && (targetConfig.TargetAction == TargetActionType.Import)))
+            if ((file == null) || (targetConfig == null) || ((targetConfig.Target != TargetType.IntelliDivide) && (targetConfig.Target != TargetType.IntelliDivideNesting) && (targetConfig.TargetAction == TargetActionType.Import)))
             {
                 return new ImportDetails
                 {
@@ -83,7 +83,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// <inheritdoc/>
         public async Task<ImportDetails> ExecuteSendToPA(ImportFile file, DirectoryTargetConfig targetConfig)
         {
-            if ((file == null) || (targetConfig == null) || (targetConfig.Target != TargetType.PunchingAssist))
+            if ((file == null) || (targetConfig == null) || (targetConfig.Target != TargetType.ProductionAssistCutting))
             {
                 return new ImportDetails
                 {
@@ -161,7 +161,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
             // Plain archive imports to optimization need no template, machine or parameters, so
             // there is nothing to look up.
-            if (((directoryConfig.Target == TargetType.Optimization) || (directoryConfig.Target == TargetType.UnspecifiedImport)) && (directoryConfig.TargetAction == TargetActionType.Import))
+            if (((directoryConfig.Target == TargetType.IntelliDivide) || (directoryConfig.Target == TargetType.IntelliDivideNesting)) && (directoryConfig.TargetAction == TargetActionType.Import))
             {
                 return (true, null);
             }
@@ -177,7 +177,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
             // For PunchingAssist only the template is checked, which matches what ExecuteSendToPA
             // uses.
-            if (directoryConfig.Target == TargetType.PunchingAssist)
+            if (directoryConfig.Target == TargetType.ProductionAssistCutting)
             {
                 // no more valdiation need if send to PA
                 return (true, null);

@@ -43,7 +43,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             Config config = _ConfigurationManager.Config;
             // Without a StorageImport target, no service or timers are created, so the Stop and
             // Dispose calls must handle null timers.
-            if (config.DirectoryTargetConfigs.All(c => c.TargetAction != TargetActionType.StorageImport))
+            if (config.DirectoryTargetConfigs.All(c => c.TargetAction != TargetActionType.ImportViaWoodStore))
             {
                 return;
             }

@@ -1,12 +1,12 @@
 using MiveTra.DigitalFactory.FileWatcher.Model;
 using MiveTra.DigitalFactory.FileWatcher.UI.Helpers;
-using Resources = MiveTra.DigitalFactory.FileWatcher.Resources.Resources;
 using Microsoft.Extensions.Configuration;
 using System;
 using System.Windows.Forms;
 
 namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
 {
+    using Resources = MiveTra.DigitalFactory.FileWatcher.Resources.Resources;
     public partial class AboutControl : UserControl, IAboutView
     {
         public AboutControl()

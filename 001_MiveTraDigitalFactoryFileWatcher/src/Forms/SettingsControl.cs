@@ -3,10 +3,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MiveTra.DigitalFactory.FileWatcher.Model;
 using MiveTra.DigitalFactory.FileWatcher.UI.Helpers;
-using Resources = MiveTra.DigitalFactory.FileWatcher.Resources.Resources;
 
 namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
 {
+    using Resources = MiveTra.DigitalFactory.FileWatcher.Resources.Resources;
     /// <summary>
     /// Control for the settings view.
     /// </summary>

@@ -155,7 +155,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
                 var beginning = Directory.Exists(txtBox.Text) ? Path.GetFullPath(txtBox.Text) : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                 // The trailing separator makes the dialog start inside the folder rather than at
                 // its parent.
-                folderBrowserDialog.SelectedPath = Path.Join(beginning, Path.DirectorySeparatorChar.ToString());
+                folderBrowserDialog.SelectedPath = beginning.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             }
 
             if (folderBrowserDialog.ShowDialog() != DialogResult.OK)

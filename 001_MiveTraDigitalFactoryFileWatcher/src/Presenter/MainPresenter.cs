@@ -147,21 +147,21 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
             ApplicationState state;
             if (_IsRunning)
             {
-                if (_ErrorHasOccured) state = ApplicationState.Error;
-                else if (_IsShowingInfo) state = ApplicationState.DisplayInfo;
-                else state = ApplicationState.Watching;
+                if (_ErrorHasOccured) state = ApplicationState.ImportError;
+                else if (_IsShowingInfo) state = ApplicationState.ConfiguredRunningInfo;
+                else state = ApplicationState.ConfiguredRunning;
             }
             else if (isConfigComplete)
             {
-                state = ApplicationState.ReadyToStart;
+                state = ApplicationState.ConfiguredStopped;
             }
             else if (_AuthenticationHasFailed)
             {
-                state = ApplicationState.AuthenticationError;
+                state = ApplicationState.AuthenticationFailed;
             }
             else
             {
-                state = ApplicationState.NotConfigured;
+                state = ApplicationState.Configure;
             }
             _MainView.SetTrayStatus(state);
         }

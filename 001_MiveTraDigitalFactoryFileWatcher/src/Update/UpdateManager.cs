@@ -110,7 +110,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Update
                         chain.ChainPolicy.ApplicationPolicy.Add(new System.Security.Cryptography.Oid("1.3.6.1.5.5.7.3.3"));
                         // The subject check is a case-insensitive substring match, not an exact
                         // comparison of the common name.
-                        signatureValid = chain.Build(signer) && signer.Subject.Contains(_SigningCN, StringComparison.OrdinalIgnoreCase);
+                        signatureValid = chain.Build(signer) && signer.Subject.IndexOf(_SigningCN, StringComparison.OrdinalIgnoreCase) >= 0;
                     }
                 }
             }

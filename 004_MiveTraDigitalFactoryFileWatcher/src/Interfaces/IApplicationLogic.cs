@@ -8,7 +8,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
         /// <summary>
         /// Returns whether the token is valid together with the targets it allows.
         /// </summary>
-        Task<(bool, ICollection<TargetEntry>)> ValidateTokenAsync(string token);
+        Task<(bool IsValid, ICollection<TargetEntry> Targets)> ValidateTokenAsync(string token);
 
         Task<string> GetCustomerAsync(string token);
 
@@ -18,7 +18,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
 
         void StopDirectoryWatchers();
 
-        (bool IsValid, bool HasWarning) ValidateDirectoryConfiguration(string directory);
+        (bool isValid, bool isMonitored) ValidateDirectoryConfiguration(string directory);
 
         IImportEntryCollection ImportEntryCollection { get; }
 

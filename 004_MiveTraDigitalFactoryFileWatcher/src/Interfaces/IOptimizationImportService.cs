@@ -40,6 +40,6 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
         /// <summary>
         /// Returns the validity of the configuration along with a message.
         /// </summary>
-        Task<(bool, string)> IsConfigurationValid(DirectoryTargetConfig directoryConfig);
+        Task<(bool isValid, string errorMessage)> IsConfigurationValid(DirectoryTargetConfig directoryConfig);
     }
 }
