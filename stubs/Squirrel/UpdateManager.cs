@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.Win32;
 
@@ -55,14 +56,14 @@ namespace Squirrel
         public Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false)
         {
             var releases = File.ReadAllLines(Path.Combine(_ReleasesFolder, "RELEASES"))
-                .Select(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-                .Where(columns => columns.Length == 3 && columns[1].EndsWith("-full.nupkg", StringComparison.OrdinalIgnoreCase))
-                .Select(columns => new ReleaseEntry
+                .Select(line => Regex.Match(line.Trim(), @"^(\S+)\s+(.+-(\d+(?:\.\d+)+)-full\.nupkg)\s+(\d+)$", RegexOptions.IgnoreCase))
+                .Where(match => match.Success)
+                .Select(match => new ReleaseEntry
                 {
-                    SHA1 = columns[0],
-                    Filename = columns[1],
-                    Filesize = long.Parse(columns[2]),
-                    Version = new Version(columns[1].Substring(0, columns[1].Length - "-full.nupkg".Length).Split('-').Last())
+                    SHA1 = match.Groups[1].Value,
+                    Filename = match.Groups[2].Value,
+                    Version = new Version(match.Groups[3].Value),
+                    Filesize = long.Parse(match.Groups[4].Value)
                 })
                 .Where(release => release.Version > _CurrentVersion)
                 .ToList();
