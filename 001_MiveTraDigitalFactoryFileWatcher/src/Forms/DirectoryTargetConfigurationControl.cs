@@ -31,10 +31,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
         private readonly IConfigurationManager _ConfigurationManager;
         private readonly IWoodStoreDatabaseConfiguration _WoodStoreDatabaseConfiguration;
 
+        private readonly DirectoryTargetConfig _GivenConfig;
+
         /// <summary>
-        /// The same instance the configuration manager keeps and updates.
+        /// The row's configuration as the configuration manager keeps it; a row added by the user
+        /// is given a new config, and the manager stores its own under the same id.
         /// </summary>
-        private readonly DirectoryTargetConfig _Config;
+        private DirectoryTargetConfig _Config =>
+            _ConfigurationManager.Config.DirectoryTargetConfigs.FirstOrDefault(c => c.Id == _GivenConfig.Id) ?? _GivenConfig;
 
         /// <summary>
         /// Set while the row shows the stored values, so those pre-selections raise no events.
@@ -44,7 +48,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
         public DirectoryTargetConfigurationControl(IConfigurationManager configurationManager, DirectoryTargetConfig config, IWoodStoreDatabaseConfiguration woodStoreDatabaseConfiguration)
         {
             _ConfigurationManager = configurationManager;
-            _Config = config;
+            _GivenConfig = config;
             _WoodStoreDatabaseConfiguration = woodStoreDatabaseConfiguration;
             InitializeComponent();
 
