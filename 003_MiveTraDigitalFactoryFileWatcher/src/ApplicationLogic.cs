@@ -205,7 +205,15 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 UseShellExecute = true,
                 FileName = url
             };
-            Process.Start(psi);
+            try
+            {
+                Process.Start(psi);
+            }
+            catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                // Mono's shell execute finds xdg-open but does not run it; run it as .NET Core does.
+                Process.Start("xdg-open", "\"" + url + "\"");
+            }
         }
 
         public void InitializeDirectoryWatchers()
