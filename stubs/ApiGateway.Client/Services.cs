@@ -92,6 +92,9 @@ namespace MiveTra.DigitalFactory.ApiGateway.Client.Services
 
         private static readonly ConcurrentDictionary<string, Job> _Jobs = new ConcurrentDictionary<string, Job>();
 
+        private static readonly Lazy<GatewayData> _Data = new Lazy<GatewayData>(() => JsonConvert.DeserializeObject<GatewayData>(
+            File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(GatewayService).Assembly.Location), "gateway.json"))));
+
         private readonly HttpClient _HttpClient;
 
         protected GatewayService(HttpClient httpClient)
@@ -105,8 +108,7 @@ namespace MiveTra.DigitalFactory.ApiGateway.Client.Services
         /// </summary>
         internal GatewayData Authorize(out GatewayTokenInformation tokenInformation)
         {
-            var path = Path.Combine(Path.GetDirectoryName(typeof(GatewayService).Assembly.Location), "gateway.json");
-            var data = JsonConvert.DeserializeObject<GatewayData>(File.ReadAllText(path));
+            var data = _Data.Value;
             var credential = Encoding.UTF8.GetString(Convert.FromBase64String(_HttpClient.DefaultRequestHeaders.Authorization?.Parameter ?? string.Empty));
             var token = credential.Substring(credential.IndexOf(':') + 1);
             if (string.IsNullOrEmpty(token) || !data.Tokens.TryGetValue(token, out tokenInformation))
