@@ -24,7 +24,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
             var collection = NewCollection();
             collection.AddRange(new[]
             {
-                new ImportStatusEntry { Timestamp = time, FileName = "a.zip", Target = "productionManager", State = "Import succeeded" },
+                new ImportStatusEntry { Timestamp = time, FileName = "a.zip", Target = "productionManager", State = "Import succeeded" + Environment.NewLine + "Link:http://localhost/jobs/1" },
                 new ImportStatusEntry { Timestamp = time, FileName = "b.hol", Target = "productionAssist", State = "Queued" }
             });
             collection.Add(new ImportStatusEntry { Timestamp = time, FileName = "c.csv", Target = "intelliDivide Cutting", State = "Failed" });
@@ -32,7 +32,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
             var entries = NewCollection().ToList();
 
             Assert.Equal(new[] { "a.zip", "b.hol", "c.csv" }, entries.Select(e => e.FileName));
-            Assert.Equal(new[] { "Import succeeded", "Queued", "Failed" }, entries.Select(e => e.State));
+            Assert.Equal(new[] { "Import succeeded" + Environment.NewLine + "Link:http://localhost/jobs/1", "Queued", "Failed" }, entries.Select(e => e.State));
             Assert.Equal("productionAssist", entries[1].Target);
             Assert.All(entries, e => Assert.Equal(time, e.Timestamp));
         }

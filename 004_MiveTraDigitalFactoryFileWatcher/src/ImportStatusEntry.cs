@@ -16,12 +16,13 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
 
         /// <summary>
         /// Builds one semicolon-separated line that ends in a newline. For example, a timestamp of
-        /// 5 March at 14:07:09 becomes "...-03-05 14:07:09;name;target;state". A semicolon inside a
-        /// field would shift the columns when the line is read back.
+        /// 5 March at 14:07:09 becomes "...-03-05 14:07:09;name;target;state". A line break in the
+        /// state is written as "\n" and read back as a line break. A semicolon inside a field would
+        /// shift the columns when the line is read back.
         /// </summary>
         public string ToCsvString()
         {
-            return Timestamp.ToString(_DateTimeFormatString) + ";" + FileName + ";" + Target + ";" + State +
+            return Timestamp.ToString(_DateTimeFormatString) + ";" + FileName + ";" + Target + ";" + State?.Replace(Environment.NewLine, "\\n") +
                    Environment.NewLine;
         }
 
@@ -46,7 +47,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
                 Timestamp = DateTime.ParseExact(values[0], _DateTimeFormatString, null),
                 FileName = Convert.ToString(values[1]),
                 Target = Convert.ToString(values[2]),
-                State = Convert.ToString(values[3])
+                State = Convert.ToString(values[3]).Replace("\\n", Environment.NewLine)
             };
         }
     }
