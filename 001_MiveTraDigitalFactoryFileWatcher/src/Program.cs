@@ -1,10 +1,12 @@
 using System;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Windows.Forms;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -66,7 +68,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
             services.AddHttpClient("ApiGatewayClient", client => client.BaseAddress = new Uri(settings["EnvironmentBaseUrl"]));
             services.AddMemoryCache();
             services.AddDbContext<WoodStoreDbContext>((provider, options) =>
-                options.UseSqlServer(GetWoodStoreConnectionString(provider.GetRequiredService<IConfigurationManager>().Config)));
+                options.UseSqlServer(GetWoodStoreConnectionString(provider.GetRequiredService<IConfigurationManager>().Config))
+                    .AddInterceptors(new WoodStoreConnectionInterceptor(provider.GetRequiredService<IConfigurationManager>())));
             services.AddSingleton<IStoredProcedureRunner, StoredProcedureRunner>();
             services.AddSingleton<IBoardsRepository, BoardsRepository>();
             services.AddSingleton<IStorageImportManager, StorageImportManager>();
@@ -108,6 +111,26 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
                 UserID = parameters.User ?? string.Empty,
                 Password = parameters.Password.DecodeFrom64()
             }.ConnectionString;
+        }
+
+        /// <summary>
+        /// Connects with the Boards row as it is when a connection opens, so a row filled in while
+        /// the program runs is used without a restart.
+        /// </summary>
+        private class WoodStoreConnectionInterceptor : DbConnectionInterceptor
+        {
+            private readonly IConfigurationManager _ConfigurationManager;
+
+            public WoodStoreConnectionInterceptor(IConfigurationManager configurationManager)
+            {
+                _ConfigurationManager = configurationManager;
+            }
+
+            public override InterceptionResult ConnectionOpening(DbConnection connection, ConnectionEventData eventData, InterceptionResult result)
+            {
+                connection.ConnectionString = GetWoodStoreConnectionString(_ConfigurationManager.Config);
+                return result;
+            }
         }
     }
 }

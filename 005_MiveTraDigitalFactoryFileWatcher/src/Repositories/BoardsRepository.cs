@@ -40,8 +40,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Persistence.Repositories
             // Sum is composed into the query and computed in SQL as a long, so adding many int
             // checksums cannot overflow; null rows count as 0. With no rows the sum is 0. Row
             // order does not affect the sum.
-            long? storageChecksum = _StoredProcedureRunner.CalculateInventoryChecksumFunction()?.Sum(c => c.Checksum ?? 0L);
-            long? reservationChecksum = _StoredProcedureRunner.CalculateReservationChecksumFunction()?.Sum(c => c.Checksum ?? 0L);
+            long? storageChecksum = _StoredProcedureRunner.CalculateInventoryChecksumFunction()?.Sum(c => (long?)c.Checksum ?? 0L);
+            long? reservationChecksum = _StoredProcedureRunner.CalculateReservationChecksumFunction()?.Sum(c => (long?)c.Checksum ?? 0L);
 
             // Set stores the boxed long? value, and a non-null long? unboxes as long here. Cached
             // entries have no expiry.
