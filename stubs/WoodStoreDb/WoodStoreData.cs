@@ -109,16 +109,24 @@ namespace WoodStoreDb
         private static WoodStoreTable Table(JObject data, string name, (string Name, SqlType Type)[] columns) => new WoodStoreTable
         {
             Columns = columns,
-            Rows = (data[name] ?? new JArray()).Select(row => columns.Select(c => Value(row[c.Name], c.Type)).ToArray()).ToList()
+            Rows = (data[name] ?? new JArray()).Select(row => columns.Select(c => Cast((row[c.Name] as JValue)?.Value, c.Type)).ToArray()).ToList()
         };
 
-        private static object Value(JToken token, SqlType type)
+        private static object Cast(object value, SqlType type)
         {
-            if (token == null || token.Type == JTokenType.Null)
+            switch (value == null ? (SqlType?)null : type)
             {
-                return null;
+                case SqlType.Int:
+                    return Convert.ToInt32(value);
+                case SqlType.BigInt:
+                    return Convert.ToInt64(value);
+                case SqlType.Float:
+                    return Convert.ToDouble(value);
+                case SqlType.NVarChar:
+                    return Convert.ToString(value);
+                default:
+                    return null;
             }
-            return type == SqlType.NVarChar ? (object)(string)token : type == SqlType.Float ? (object)(double)token : (int)token;
         }
 
         /// <summary>
@@ -206,7 +214,7 @@ namespace WoodStoreDb
                         var value = Expression();
                         Expect("AS");
                         var type = (SqlType)Enum.Parse(typeof(SqlType), Take(), true);
-                        result = new SelectItem { Type = type, IsAggregate = value.IsAggregate, Value = (rows, row) => Convert(value.Value(rows, row), type) };
+                        result = new SelectItem { Type = type, IsAggregate = value.IsAggregate, Value = (rows, row) => Cast(value.Value(rows, row), type) };
                         break;
                     case "COALESCE":
                         var first = Expression();
@@ -226,8 +234,8 @@ namespace WoodStoreDb
                             {
                                 var values = rows.Select(r => summed.Value(rows, r)).Where(v => v != null).ToList();
                                 return values.Count == 0 ? null : summed.Type == SqlType.Float
-                                    ? values.Sum(System.Convert.ToDouble)
-                                    : Convert(checked(values.Sum(System.Convert.ToInt64)), summed.Type);
+                                    ? values.Sum(Convert.ToDouble)
+                                    : Cast(checked(values.Sum(Convert.ToInt64)), summed.Type);
                             }
                         };
                         break;
@@ -236,23 +244,6 @@ namespace WoodStoreDb
                 }
                 Expect(")");
                 return result;
-            }
-
-            private static object Convert(object value, SqlType type)
-            {
-                switch (value == null ? (SqlType?)null : type)
-                {
-                    case SqlType.Int:
-                        return System.Convert.ToInt32(value);
-                    case SqlType.BigInt:
-                        return System.Convert.ToInt64(value);
-                    case SqlType.Float:
-                        return System.Convert.ToDouble(value);
-                    case SqlType.NVarChar:
-                        return System.Convert.ToString(value);
-                    default:
-                        return null;
-                }
             }
 
             private string Take() => _Next < _Tokens.Count ? _Tokens[_Next++] : throw new InvalidOperationException("Incomplete select list");
