@@ -9,6 +9,8 @@ using MiveTra.DigitalFactory.ApiGateway.Client;
 using MiveTra.DigitalFactory.ApiGateway.Client.Interfaces;
 using MiveTra.DigitalFactory.FileWatcher.Logic;
 using MiveTra.DigitalFactory.FileWatcher.Model;
+using MiveTra.DigitalFactory.FileWatcher.Model.Interfaces;
+using Newtonsoft.Json;
 using Xunit;
 using Res = MiveTra.DigitalFactory.FileWatcher.Resources.Resources;
 
@@ -18,15 +20,15 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
     {
         private static readonly FeedbackWorkplace EdgeBanding = new FeedbackWorkplace { Id = "wp-1", DisplayName = "Edge banding" };
 
-        /// <summary>A watcher on the test folder, made as the manager makes it, with the services for demo-token.</summary>
-        private DirectoryWatcher Watch(DirectoryTargetConfig config)
+        /// <summary>A watcher on the test folder, made as the manager makes it, with the services for the token.</summary>
+        private DirectoryWatcher Watch(DirectoryTargetConfig config, string token = "demo-token", Func<IProductionFeedbackService, IProductionFeedbackService> feedback = null)
         {
-            const string token = "demo-token";
             var services = Gateway.Factory();
             config.Directory = Dir;
             config.AfterUploadAction = FileActionType.Move;
+            var feedbackService = services.CreateProductionFeedbackService(token);
             return (DirectoryWatcher)new DirectoryWatcherFactory(new WatcherNotificationProvider(), NullLogger<DirectoryWatcher>.Instance).Create(
-                services.CreateProductionImportService(token), services.CreateProductionFeedbackService(token),
+                services.CreateProductionImportService(token), feedback?.Invoke(feedbackService) ?? feedbackService,
                 services.CreateOptimizationImportService(token), services.CreateCommonServices(token), config, 30);
         }
 
@@ -81,10 +83,10 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
         }
 
         [Fact]
-        public void PpsLinesGiveFeedbacksAndABadQuantityAnError()
+        public void PpsLinesGiveFeedbacksAndBadLinesAnError()
         {
             var watcher = Watch(new DirectoryTargetConfig { Target = TargetType.ProductionAssist, TargetAction = TargetActionType.Feedback, FeedbackWorkplace = EdgeBanding });
-            File.WriteAllLines(InFolder("shift.hol"), new[] { PpsLine("20240305140709", "3", "B1"), PpsLine("20240305140710", "three", "B2") });
+            File.WriteAllLines(InFolder("shift.hol"), new[] { PpsLine("20240305140709", "3", "B1"), PpsLine("2024-03-05 14:07", "1", "B3"), PpsLine("20240305140710", "three", "B2") });
 
             var (request, result) = watcher.ParsePpsFileAndBuildFeedbackRequest(new FileInfo(InFolder("shift.hol")));
 
@@ -141,6 +143,55 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
         }
 
         [Fact]
+        public async Task PendingHolFilesAreFedBackInOneCallAndAFileWithoutFeedbacksFails()
+        {
+            var calls = 0;
+            var watcher = Watch(new DirectoryTargetConfig { Target = TargetType.ProductionAssist, TargetAction = TargetActionType.Feedback, FeedbackWorkplace = EdgeBanding },
+                feedback: service => new CountingFeedbackService(service, () => calls++));
+            File.WriteAllLines(InFolder("a.hol"), new[] { PpsLine("20240305140709", "3", "B1") });
+            File.WriteAllLines(InFolder("b.hol"), new[] { PpsLine("20240305140710", "2", "B2") });
+
+            await watcher.CheckDirectoryForChangesAsync(new List<ImportStatusEntry>(), 2); // both queued
+            await Task.Delay(2100);
+            await Check(watcher, 1);
+
+            Assert.Equal(1, calls);
+            Assert.True(File.Exists(InFolder("Completed", "a.hol")) && File.Exists(InFolder("Completed", "b.hol")));
+
+            File.WriteAllLines(InFolder("c.hol"), new[] { PpsLine("2024-03-05", "1", "B3") });
+            await Check(watcher, 1);
+            await Task.Delay(2100);
+            await Check(watcher, 1);
+
+            Assert.True(File.Exists(InFolder("Failed", "c.hol")));
+        }
+
+        [Fact]
+        public async Task PendingTemplateImportGivesNoEntry()
+        {
+            var watcher = Watch(new DirectoryTargetConfig { Target = TargetType.ProductionManager, TargetAction = TargetActionType.ImportViaTemplate, ImportTemplate = new ImportTemplate { Id = "pm-csv", FileExtension = "csv" } });
+            Directory.CreateDirectory(InFolder("Running"));
+            File.WriteAllText(InFolder("Running", "job.csv"), "part;1");
+            File.WriteAllText(InFolder("Running", "job.csv.info"), JsonConvert.SerializeObject(new FileImportInfo { FileName = "parts.csv", Target = TargetType.ProductionManager, ImportStatus = ImportState.Processing }));
+
+            Assert.Empty(await Check(watcher, 2));
+            Assert.True(File.Exists(InFolder("Running", "job.csv.info")));
+        }
+
+        [Fact]
+        public async Task RefusedUploadEndsInFailedUnderItsOwnName()
+        {
+            var watcher = Watch(new DirectoryTargetConfig { Target = TargetType.ProductionManager, TargetAction = TargetActionType.Import }, "unknown-token");
+            File.WriteAllText(InFolder("order.zip"), "zip");
+
+            var entry = Assert.Single(await Check(watcher, 1));
+
+            Assert.Equal(("order.zip", Res.ImportEntryImportFailed), (entry.FileName, entry.State));
+            Assert.True(File.Exists(InFolder("Failed", "order.zip")));
+            Assert.Contains("401", File.ReadAllText(InFolder("Failed", "order.zip.err")));
+        }
+
+        [Fact]
         public async Task CuttingTemplateImportEndsInCompletedWithItsJobLink()
         {
             var watcher = Watch(CuttingTemplateImport(new ImportParameterMachine { Id = "m-saw" }));
@@ -175,6 +226,22 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
 
             Assert.Equal(FeedbackState.Failed, (await service.WorkplaceFeedback("wp-1", new FeedbackRequest())).State);
             Assert.Equal(FeedbackState.Failed, (await service.WorkplaceFeedback("wp-1", null)).State);
+        }
+
+        private class CountingFeedbackService : IProductionFeedbackService
+        {
+            private readonly IProductionFeedbackService _Service;
+            private readonly Action _Count;
+
+            public CountingFeedbackService(IProductionFeedbackService service, Action count) => (_Service, _Count) = (service, count);
+
+            public Task<ICollection<FeedbackWorkplace>> GetFeedbackWorkplaces() => _Service.GetFeedbackWorkplaces();
+
+            public Task<FeedbackResult> WorkplaceFeedback(string workplaceId, FeedbackRequest feedbackRequest)
+            {
+                _Count();
+                return _Service.WorkplaceFeedback(workplaceId, feedbackRequest);
+            }
         }
 
         private class UncallableProductionServices : IProductionServices

@@ -241,10 +241,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             }
 
             _Stopwatch.Restart();
-            // Each .info file of a workplace is answered with its own copy of the combined request
-            // for that key, and the service result is written into every one of those files.
+            // The combined request of a workplace is sent once, with its first readable .info file,
+            // and the service result is written into every .info file of that key.
             foreach (var (key, (fileList, request, _)) in fileRequestMapping.Select(p => (p.Key, p.Value)))
             {
+                FeedbackResult feedbackResult = null;
                 for (var counter = 0; counter < fileList.Count; counter++)
                 {
                     try
@@ -262,13 +263,16 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                         var file = fileList[counter];
                         var fileImportInfo = DeserializeFileImportInfo(file);
-                        var feedbackResult = await _ProductionService.WorkplaceFeedback(key, newFeedbackRequest);
-                        feedbackResult.ErrorText = PatchErrorText(feedbackResult.ErrorText, _DirectoryTargetConfig.FeedbackWorkplace);
+                        if (feedbackResult == null)
+                        {
+                            feedbackResult = await _ProductionService.WorkplaceFeedback(key, newFeedbackRequest);
+                            feedbackResult.ErrorText = PatchErrorText(feedbackResult.ErrorText, _DirectoryTargetConfig.FeedbackWorkplace);
+                        }
                         if (feedbackResult.State == FeedbackState.Ok)
                         {
                             fileImportInfo.ImportStatus = ImportState.Success;
                         }
-                        else if (feedbackResult.State == FeedbackState.Error || feedbackResult.State == FeedbackState.Warning)
+                        else if (feedbackResult.State == FeedbackState.Error || feedbackResult.State == FeedbackState.Warning || feedbackResult.State == FeedbackState.Failed)
                         {
                             fileImportInfo.ImportStatus = ImportState.Failed;
                             var feedbackMessages = string.Join(", ", feedbackResult?.Feedbacks?.Select(x => x.ErrorDetails) ?? Enumerable.Empty<string>());
@@ -535,7 +539,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             }
 
             // Only Failed moves the file to Failed. Any other state leaves the file and the .info
-            // file in Running.
+            // file in Running and gives no entry, as the file is still pending.
             if (fileImportInfo.ImportStatus == ImportState.Failed)
             {
                 var filename = file.Name.Replace(infoExtension, string.Empty);
@@ -548,7 +552,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 }
             }
 
-            return importStatus;
+            return fileImportInfo.ImportStatus == ImportState.Failed ? importStatus : null;
         }
 
         internal async Task MoveFilesToRunningDirectoryAndStartAction(List<ImportStatusEntry> importEntries, int numberOfFileToProcess)
@@ -656,7 +660,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 {
                     var importError = new FileImportInfo()
                     {
-                        FileName = file.Name,
+                        FileName = originalFileName,
                         Target = _DirectoryTargetConfig.Target,
                         FileDetectedAt = DateTime.Now,
                         ImportStatus = ImportState.Failed,
@@ -792,6 +796,18 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                         continue;
                     }
 
+                    if (!DateTimeOffset.TryParseExact(columns[timestampColumn], "yyyyMMddHHmmss", CultureInfo.CurrentCulture, DateTimeStyles.None, out var timestamp))
+                    {
+                        result = new FeedbackResult
+                        {
+                            State = FeedbackState.Error,
+                            ErrorText = string.Format(Res.WorkplaceFeedback_InvalidTimestamp, columns[_DirectoryTargetConfig.FeedbackPpsBarcodeIdColumn - 1], columns[timestampColumn])
+                        };
+
+                        _logger.LogError(result.ErrorText);
+                        continue;
+                    }
+
                     newFeedbackRequest.Feedbacks.Add(new WorkplaceFeedback
                     {
                         Identification = new FeedbackIdentification
@@ -799,7 +815,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                             Barcode = columns[_DirectoryTargetConfig.FeedbackPpsBarcodeIdColumn - 1]
                         },
                         Quantity = quantity,
-                        Timestamp = DateTimeOffset.ParseExact(columns[timestampColumn], "yyyyMMddHHmmss", CultureInfo.CurrentCulture)
+                        Timestamp = timestamp
                     }); ;
                 }
             }
@@ -908,7 +924,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                         {
                             var ext = targetConfig.ImportTemplate?.FileExtension;
                             if (string.IsNullOrEmpty(ext))
-                                return null;
+                                return string.Empty;
                             // An extension setting such as "a-b" names several extensions, which
                             // are expected inside a zip file.
                             return ext.Split('-').Count() > 1 ? "*.zip" : "*." + ext; /*ZipImport only for mutiple file extensions*/
@@ -1028,32 +1044,39 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         /// <summary>
         /// Builds the entry shown when a running file cannot be accessed. It falls back to a plain
-        /// failed entry when the JSON is empty or unreadable.
+        /// failed entry when the file cannot be opened or its JSON is empty or unreadable.
         /// </summary>
         private ImportStatusEntry GetUnauthorizedFileStatusEntry(FileInfo file)
         {
             var importStatus = new ImportStatusEntry { Timestamp = DateTime.Now, State = Res.ImportEntryImportFailed };
 
             FileImportInfo fileImportInfo;
-            using (var reader = new StreamReader(file.FullName))
+            try
             {
-                var json = reader.ReadToEnd();
+                using (var reader = new StreamReader(file.FullName))
+                {
+                    var json = reader.ReadToEnd();
 
-                if (string.IsNullOrEmpty(json))
-                {
-                    return importStatus;
-                }
-                else
-                {
-                    try
-                    {
-                        fileImportInfo = JsonConvert.DeserializeObject<FileImportInfo>(json);
-                    }
-                    catch (JsonReaderException)
+                    if (string.IsNullOrEmpty(json))
                     {
                         return importStatus;
                     }
+                    else
+                    {
+                        try
+                        {
+                            fileImportInfo = JsonConvert.DeserializeObject<FileImportInfo>(json);
+                        }
+                        catch (JsonReaderException)
+                        {
+                            return importStatus;
+                        }
+                    }
                 }
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return importStatus;
             }
 
             importStatus.FileName = file.Name;

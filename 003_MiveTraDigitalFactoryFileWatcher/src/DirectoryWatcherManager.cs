@@ -53,6 +53,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     _ActiveDirectoryWatchers.Add(directoryWatcher);
                 }
             }
+            _Timer?.Dispose();
             _Timer = new Timer(5 * 1000);
             // Runs one pass at once instead of waiting five seconds. _Timer must already be
             // assigned, because the handler stops and restarts it.
@@ -109,7 +110,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             {
                 _ImportEntryCollection.AddRange(importEntries);
             }
-            _Timer.Start();
+            // A stop during the pass keeps the timer stopped.
+            if (!_monitoringStopped) _Timer.Start();
         }
 
         public void StopDirectoryWatchers()

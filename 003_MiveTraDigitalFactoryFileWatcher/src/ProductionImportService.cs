@@ -48,7 +48,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         {
             // Template imports need the ImportUsingTemplateId action and a non-null ImportTemplate
             // on the config. Otherwise null is returned.
-            if ((targetConfig.Target == TargetType.ProductionManager) && (targetConfig.TargetAction == TargetActionType.ImportViaTemplate))
+            if ((targetConfig.Target == TargetType.ProductionManager) && (targetConfig.TargetAction == TargetActionType.ImportViaTemplate) && (targetConfig.ImportTemplate != null))
             {
                 ImportFileInfo info = new ImportFileInfo();
                 info.Files.Add(file);

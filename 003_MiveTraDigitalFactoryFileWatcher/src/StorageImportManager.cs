@@ -25,6 +25,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         private Timer? _EveryMinuteTimer;
         private IMaterialsService? _MaterialsService;
+        private bool _ImportStopped;
 
         public StorageImportManager(
             IConfigurationManager configurationManager,
@@ -48,6 +49,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 return;
             }
 
+            _ImportStopped = false;
             _MaterialsService = _ClientServicesFactory.CreateMaterialsService(config.AccessToken);
             _DailyTimer = new Timer(int.Parse("86400000")); // 1 day in ms
             _EveryMinuteTimer = new Timer(int.Parse("60000")); // 1 minute in ms
@@ -102,12 +104,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         public void StopStorageImport()
         {
+            _ImportStopped = true;
             _DailyTimer?.Stop();
             _EveryMinuteTimer?.Stop();
         }
 
         protected virtual void Dispose(bool disposing)
         {
+            _ImportStopped = true;
             _DailyTimer?.Dispose();
             _EveryMinuteTimer?.Dispose();
         }
@@ -129,9 +133,10 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 _Logger.LogCritical(ex, "Exception thrown during daily full import!");
             }
             
-            // Restarted whether or not the import failed. The handler is async void, so an
-            // uncaught exception here would not reach a caller.
-            _DailyTimer.Start();
+            // Restarted whether or not the import failed, unless the import was stopped or
+            // disposed meanwhile. The handler is async void, so an uncaught exception here would
+            // not reach a caller.
+            if (!_ImportStopped) _DailyTimer.Start();
         }
 
         private async void StorageImportOnChangesTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -155,7 +160,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 _Logger.LogCritical(ex, "Exception thrown during partial import!");
             }
             
-            _EveryMinuteTimer.Start();
+            if (!_ImportStopped) _EveryMinuteTimer.Start();
         }
 
         /// <summary>
