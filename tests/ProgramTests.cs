@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -8,6 +9,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
 using MiveTra.DigitalFactory.FileWatcher.Model;
+using MiveTra.DigitalFactory.FileWatcher.Model.Interfaces;
 using MiveTra.DigitalFactory.FileWatcher.UI;
 using MiveTra.DigitalFactory.FileWatcher.UI.Forms;
 using Xunit;
@@ -71,17 +73,50 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
         }
 
         [Fact]
+        public void EveryStoredRowIsShownWhenTheStoredTokenCannotBeChecked()
+        {
+            var configuration = _Services.GetRequiredService<IConfigurationManager>();
+            configuration.UpdateToken("demo-token");
+            configuration.UpdateTargetConfiguration("row2", TargetType.None);
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture; // no request language: the gateway client throws
+            try
+            {
+                using (var services = Program.ConfigureServices(_Settings, Dir, false).BuildServiceProvider())
+                using (var form = new MainForm(new GlobalMouseHandler()))
+                {
+                    services.GetRequiredService<PresenterViewFactory>().CreateMainPresenter(form);
+
+                    Assert.Equal(2, form.flpDirectories.Controls.OfType<DirectoryTargetConfigurationControl>().Count());
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void AutostartBoxWritesAndRemovesTheRunValue()
         {
-            using (var run = Registry.CurrentUser.CreateSubKey(_Settings["AutostartSubKey"]))
+            // Opened anew for each look, as the program opens it: Mono's registry shows a key's
+            // values as they were when it was opened once another handle to it was closed.
+            RegistryKey Run() => Registry.CurrentUser.CreateSubKey(_Settings["AutostartSubKey"]);
+            using (var run = Run())
             {
                 run.DeleteValue("FentavanFileAgent", false);
-                _Form.btnSettings.PerformClick();
-                var autostart = Find<CheckBox>(_Form.Controls.OfType<SettingsControl>().Single(), "checkBoxAutostart");
+            }
+            _Form.btnSettings.PerformClick();
+            var autostart = Find<CheckBox>(_Form.Controls.OfType<SettingsControl>().Single(), "checkBoxAutostart");
 
-                autostart.Checked = true;
+            autostart.Checked = true;
+            using (var run = Run())
+            {
                 Assert.Contains("FENTAVAN File Agent.exe\" autostart", (string)run.GetValue("FentavanFileAgent"));
-                autostart.Checked = false;
+            }
+            autostart.Checked = false;
+            using (var run = Run())
+            {
                 Assert.Null(run.GetValue("FentavanFileAgent"));
             }
         }

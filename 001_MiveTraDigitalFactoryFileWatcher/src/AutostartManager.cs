@@ -51,7 +51,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
         {
             // Throws a NullReferenceException if the subkey does not exist, because OpenSubKey
             // then returns null.
-            var key = Registry.CurrentUser.OpenSubKey(SubKeyAutostart, true);
+            using var key = Registry.CurrentUser.OpenSubKey(SubKeyAutostart, true);
 
             // Only the presence of the value counts; its command is not compared with this
             // installation's command.
@@ -76,7 +76,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
             // ensure single autostart registration per machine
             if (!string.Equals(AppEnvironment, PrdEnvironmentKey, StringComparison.OrdinalIgnoreCase))
             {
-                var key = Registry.CurrentUser.OpenSubKey(SubKeyAutostart, true);
+                using var key = Registry.CurrentUser.OpenSubKey(SubKeyAutostart, true);
 
                 var value = key.GetValue(ApplicationNameBase) as string;
                 // The bare "FentavanFileAgent" entry is removed when its command contains this
@@ -118,7 +118,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
 
             var name = ApplicationNameBase + env;
 
-            var key = Registry.CurrentUser.OpenSubKey(subKeyAutostart, true);
+            using var key = Registry.CurrentUser.OpenSubKey(subKeyAutostart, true);
 
             if (enable)
             {

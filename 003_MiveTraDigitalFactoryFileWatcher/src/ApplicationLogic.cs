@@ -111,7 +111,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     IsProductionAssistInstalledAction);
                 return (true, targets);
             }
-            catch (HttpRequestException e)
+            catch (Exception e)
             {
                 _logger.LogError(e, "Validating token failed");
                 // default! is null for the collection; the null-forgiving operator only silences

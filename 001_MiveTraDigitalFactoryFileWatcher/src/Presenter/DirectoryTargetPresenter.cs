@@ -137,7 +137,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
         /// </summary>
         private void OpenSelectDirectoryDialog(object sender, EventArgs e)
         {
-            var folderBrowserDialog = new FolderBrowserDialog();
+            using var folderBrowserDialog = new FolderBrowserDialog();
 
             if (!(sender is Button button))
             {

@@ -58,7 +58,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
 
             // InitializeView is async and not awaited, so the constructor returns before token
             // validation finishes; the event wiring below happens while that validation may still
-            // be pending.
+            // be pending, after every folder row's presenter exists.
             InitializeView(isAutostarted);
 
             _MainView.ValidateAccessToken += ValidateAccessTokenAsync;
@@ -101,6 +101,13 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
                 _ConfigurationManager.UpdateTargetConfiguration(Guid.NewGuid().ToString(), TargetType.None);
             }
 
+            // Presenters are created in a first pass, before the token check, and filled again in
+            // a second, so every row sees the targets found by the token check below.
+            foreach (var item in config.DirectoryTargetConfigs)
+            {
+                AddDirectoryConfig(item);
+            }
+
             var token = config.AccessToken;
 
             if (!string.IsNullOrEmpty(token))
@@ -111,13 +118,6 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
                     _AvailableTargets = validTargets;
                     _MainView.SetAccessToken(token);
                 }
-            }
-
-            // Presenters are created in a first pass and filled again in a second, so every row
-            // sees the targets found by the token check above.
-            foreach (var item in config.DirectoryTargetConfigs)
-            {
-                AddDirectoryConfig(item);
             }
 
             foreach (var item in config.DirectoryTargetConfigs)

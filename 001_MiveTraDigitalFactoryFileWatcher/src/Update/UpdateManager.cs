@@ -53,18 +53,22 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Update
                             {
                                 await mgr.DownloadReleases(updates.ReleasesToApply).ConfigureAwait(false);
 
-                                // Only the highest version among the releases to apply has its
-                                // signature checked, e.g. with 1.2.0 and 1.3.0 pending, only the
-                                // 1.3.0 package is opened.
-                                var newestRelease = updates.ReleasesToApply.OrderByDescending(r => r.Version).FirstOrDefault();
-                                if (CheckValidPackageSignatureIssuerAsync(Path.Combine(updates.PackageDirectory, newestRelease.Filename)))
+                                // Every release to apply has its signature checked, e.g. with
+                                // 1.2.0 and 1.3.0 pending, both packages are opened.
+                                if (updates.ReleasesToApply.All(r => CheckValidPackageSignatureIssuerAsync(Path.Combine(updates.PackageDirectory, r.Filename))))
                                 {
                                     // The uninstaller registry entry is removed before applying
-                                    // and written again afterwards, so the entry follows the
-                                    // version that was just installed.
+                                    // and written again afterwards, also when applying fails, so
+                                    // the entry follows the version that is installed.
                                     mgr.RemoveUninstallerRegistryEntry();
-                                    await mgr.ApplyReleases(updates).ConfigureAwait(false);
-                                    await mgr.CreateUninstallerRegistryEntry();
+                                    try
+                                    {
+                                        await mgr.ApplyReleases(updates).ConfigureAwait(false);
+                                    }
+                                    finally
+                                    {
+                                        await mgr.CreateUninstallerRegistryEntry();
+                                    }
                                 }
                                 else
                                 {
