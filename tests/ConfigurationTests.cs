@@ -1,7 +1,10 @@
+using System;
 using System.IO;
+using System.Text;
 using Microsoft.Extensions.Logging.Abstractions;
 using MiveTra.DigitalFactory.ApiGateway.Client;
 using MiveTra.DigitalFactory.FileWatcher.Configuration;
+using MiveTra.DigitalFactory.FileWatcher.Configuration.Helpers;
 using MiveTra.DigitalFactory.FileWatcher.Model;
 using Xunit;
 
@@ -30,6 +33,19 @@ namespace MiveTra.DigitalFactory.FileWatcher.Tests
             var row = Assert.Single(config.DirectoryTargetConfigs);
             Assert.Equal((@"C:\drop", TargetType.ProductionManager, TargetActionType.ImportViaTemplate, "pm-csv", "csv"),
                 (row.Directory, row.Target, row.TargetAction, row.ImportTemplate.Id, row.ImportTemplate.FileExtension));
+        }
+
+        [Fact]
+        public void DatabasePasswordIsStoredEncryptedAndReadBack()
+        {
+            var manager = NewManager();
+            _ = manager.Config;
+            manager.UpdateMaterialManagerImportParameter("row1", new MaterialManagerEventsPayload { Scope = ControlScope.Password, Value = "Lager#2024" });
+            var base64 = Convert.ToBase64String(Encoding.ASCII.GetBytes("Lager#2024"));
+
+            Assert.DoesNotContain(base64, File.ReadAllText(ConfigPath()));
+            Assert.Equal("Lager#2024", Assert.Single(NewManager().Config.DirectoryTargetConfigs).StorageImportParameters.Password.DecodeFrom64());
+            Assert.Equal("Lager#2024", base64.DecodeFrom64()); // as configurations written before hold it
         }
 
         [Fact]
