@@ -129,6 +129,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         protected virtual void Dispose(bool disposing)
         {
+            _monitoringStopped = true;
             if (_Timer != null)
             {
                 _Timer.Dispose();
