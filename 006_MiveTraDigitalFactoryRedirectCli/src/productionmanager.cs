@@ -17,8 +17,8 @@ namespace MiveTra.DigitalFactory.Redirect.Client {
         /// </summary>
         public productionmanager(string urlFormatString, string urlFormatStringWithLang) {
             _urlFormatStringWithLang = urlFormatStringWithLang;
-            // This key differs from productionmanager_legal_info, at line 174, only by "app_" and
-            // a capital "I". Both are kept as separate pages.
+            // This key differs from productionmanager_legal_info only by "app_" and a capital "I".
+            // Both are kept as separate pages.
             productionmanager_app_legal_Info = String.Format(urlFormatString, "productionmanager_app_legal_Info");
             productionmanager_docs = String.Format(urlFormatString, "productionmanager_docs");
             productionmanager_edit = String.Format(urlFormatString, "productionmanager_edit");
