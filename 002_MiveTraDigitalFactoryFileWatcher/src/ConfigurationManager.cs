@@ -377,7 +377,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 }
             }
 
-            var RemoteDBFieldsEmpty = dtConfig.StorageImportParameters == null
+            var remoteDbFieldsEmpty = dtConfig.StorageImportParameters == null
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.Authentication)
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.Server)
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.User)
@@ -385,7 +385,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.Database)
                 || string.IsNullOrEmpty(dtConfig.StorageImportParameters.UnitSystem);
 
-            if (dtConfig.TargetAction == TargetActionType.ImportViaWoodStore && RemoteDBFieldsEmpty)
+            if (dtConfig.TargetAction == TargetActionType.ImportViaWoodStore && remoteDbFieldsEmpty)
             {
                 return false;
             }

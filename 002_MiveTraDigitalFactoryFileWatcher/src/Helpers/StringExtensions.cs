@@ -12,8 +12,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration.Helpers
         public static string EncodeTo64(this string toEncode)
         {
             byte[] toEncodeAsBytes = ProtectedData.Protect(Encoding.ASCII.GetBytes(toEncode ?? string.Empty), null, DataProtectionScope.CurrentUser);
-            string returnValue = Convert.ToBase64String(toEncodeAsBytes);
-            return returnValue;
+            return Convert.ToBase64String(toEncodeAsBytes);
         }
 
         /// <summary>
@@ -31,8 +30,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Configuration.Helpers
             {
                 // not encrypted: the Base64 of the text itself
             }
-            string returnValue = Encoding.ASCII.GetString(encodedDataAsBytes);
-            return returnValue;
+            return Encoding.ASCII.GetString(encodedDataAsBytes);
         }
     }
 }
