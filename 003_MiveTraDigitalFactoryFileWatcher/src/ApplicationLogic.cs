@@ -48,9 +48,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         }
 
         /// <summary>
-        /// Returns (true, targets) only when the token lookup succeeds. An HttpRequestException
-        /// gives (false, default), so callers must check IsValid before they touch Targets. Other
-        /// exception types are not caught here.
+        /// Returns (true, targets) only when the token lookup succeeds. Any exception is logged and
+        /// gives (false, default), so callers must check IsValid before they touch Targets.
         /// </summary>
         public async Task<(bool IsValid, ICollection<TargetEntry> Targets)> ValidateTokenAsync(string token)
         {
@@ -92,7 +91,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     IsProductionAssistInstalledAction = () => Task.Run(() => IsProductionAssistValidAsync(token)).Result;
                 }
 
-                // This is checked after OptimizationImport. When a token has both groups, these
+                // This is checked after Optimization. When a token has both groups, these
                 // assignments replace the optimization delegates with ones that pass the action
                 // type through.
                 if (tokenInfo.ActionGroups.Any(a => a.ActionGroup == GatewayActionGroup.Nesting))
@@ -316,7 +315,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 switch (targetActionType)
                 {
                     case TargetActionType.SendToProductionAssist:
-                        // XYR-Cutting will only support SAW imports
+                        // productionAssist Cutting will only support SAW imports
                         templateTypeFilter = t => t.FileExtension.Equals("saw", StringComparison.OrdinalIgnoreCase);
                         break;
                     case TargetActionType.OptimizationNestingImportViaTemplate:

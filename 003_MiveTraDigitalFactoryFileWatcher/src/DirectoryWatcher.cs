@@ -43,7 +43,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         private readonly IProductionFeedbackService _ProductionService;
         private readonly IOptimizationImportService _OptimizationImportService;
         private readonly ICommonServices _CommonService;
-        private readonly string _DiretoryPath;
+        private readonly string _DirectoryPath;
         private readonly string _ImportFileExtensionSearchPattern;
         private readonly DirectoryTargetConfig _DirectoryTargetConfig;
 
@@ -54,12 +54,12 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         private readonly IWatcherNotificationProvider _NotificationProvider;
 
         private string _RunningDirectoryPath;
-        private string _CompletedDirecoryPath;
+        private string _CompletedDirectoryPath;
         private string _FailedDirectoryPath;
         private readonly Stopwatch _Stopwatch;
         private readonly Stopwatch _FolderAccessStopwatch;
 
-        public List<string> FileAccesNotifications { get; } = new List<string>();
+        public List<string> FileAccessNotifications { get; } = new List<string>();
         private readonly int _FeedbackCacheInterval;
 
         public DirectoryWatcher(IWatcherNotificationProvider notificationProvider, IProductionImportService importService, IProductionFeedbackService productionService, IOptimizationImportService optimizationService, ICommonServices commonService, DirectoryTargetConfig directoryTargetConfig, int feedbackCacheIntervalInSeconds, ILogger<DirectoryWatcher> logger)
@@ -80,20 +80,20 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             var path = directoryTargetConfig.Directory;
             _Stopwatch = new Stopwatch();
             _FolderAccessStopwatch = new Stopwatch();
-            CanAccessFolder = FolderIsAccesible(path);
+            CanAccessFolder = FolderIsAccessible(path);
 
             // An unreachable folder keeps the configured path unresolved. The folder is probed
             // again on each check.
             if (!CanAccessFolder)
             {
-                _DiretoryPath = path;
+                _DirectoryPath = path;
                 return;
             }
 
             try
             {
                 var directoryInfo = Directory.CreateDirectory(path);
-                _DiretoryPath = directoryInfo.FullName;
+                _DirectoryPath = directoryInfo.FullName;
             }
             catch (UnauthorizedAccessException exception)
             {
@@ -104,7 +104,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             CleanupOldFiles();
         }
 
-        public async Task CheckDirectoryForChangesAsync(List<ImportStatusEntry> importEntries, int nrOfFileProcesedOnCheck)
+        public async Task CheckDirectoryForChangesAsync(List<ImportStatusEntry> importEntries, int nrOfFilesProcessedOnCheck)
         {
             // After an access failure, the folder is probed again at most once per minute.
             if (!CanAccessFolder && _FolderAccessStopwatch.IsRunning
@@ -113,7 +113,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 return;
             }
 
-            CanAccessFolder = FolderIsAccesible(_DirectoryTargetConfig.Directory);
+            CanAccessFolder = FolderIsAccessible(_DirectoryTargetConfig.Directory);
 
             if (!CanAccessFolder)
             {
@@ -145,7 +145,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 return;
             }
 
-            await MoveFilesToRunningDirectoryAndStartAction(importEntries, nrOfFileProcesedOnCheck);
+            await MoveFilesToRunningDirectoryAndStartAction(importEntries, nrOfFilesProcessedOnCheck);
         }
 
         private async Task ProcessFilesInsideRunningDirectory(List<ImportStatusEntry> importEntries)
@@ -172,35 +172,35 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                          || _DirectoryTargetConfig.Target == TargetType.IntelliDivide)
                         && _DirectoryTargetConfig.TargetAction == TargetActionType.Import)
                     {
-                        var e = await HandleImportFilesAsync(file);
-                        if (e != null)
+                        var entry = await HandleImportFilesAsync(file);
+                        if (entry != null)
                         {
-                            importEntries.Add(e);
+                            importEntries.Add(entry);
                         }
                     }
 
-                    var isDigitalTwinWithNesting = (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
+                    var isCuttingTemplateImport = (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
                         && (_DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportViaTemplate
                             || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationImportAndStart));
 
-                    var isDigitalTwinControllerNestingOrSet = _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting
+                    var isNestingTemplateImport = _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting
                         && (_DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportViaTemplate
                             || _DirectoryTargetConfig.TargetAction == TargetActionType.OptimizationNestingImportAndStart);
 
-                    var isDigitalTwinAssistCutting = _DirectoryTargetConfig.Target == TargetType.ProductionAssistCutting
+                    var isSendToProductionAssist = _DirectoryTargetConfig.Target == TargetType.ProductionAssistCutting
                         && _DirectoryTargetConfig.TargetAction == TargetActionType.SendToProductionAssist;
 
                     // Template and Production Assist targets already hold their final state in the
                     // .info file, so that file is evaluated directly.
                     if ((_DirectoryTargetConfig.Target == TargetType.ProductionManager && _DirectoryTargetConfig.TargetAction == TargetActionType.ImportViaTemplate)
-                        || isDigitalTwinWithNesting
-                        || isDigitalTwinAssistCutting
-                        || isDigitalTwinControllerNestingOrSet)
+                        || isCuttingTemplateImport
+                        || isSendToProductionAssist
+                        || isNestingTemplateImport)
                     {
-                        var someFile = HandleImportFilesSync(file);
-                        if (someFile != null)
+                        var entry = HandleImportFilesSync(file);
+                        if (entry != null)
                         {
-                            importEntries.Add(someFile);
+                            importEntries.Add(entry);
                         }
                     }
                 }
@@ -208,9 +208,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 {
                     var importStatusEntry = GetUnauthorizedFileStatusEntry(file);
                     // A status entry and a notification are produced only for paths not already
-                    // listed in FileAccesNotifications. The exception is thrown again in every
+                    // listed in FileAccessNotifications. The exception is thrown again in every
                     // case, ending this pass.
-                    if (!FileAccesNotifications.Any(x => x.Equals(file.FullName, StringComparison.CurrentCultureIgnoreCase)))
+                    if (!FileAccessNotifications.Any(x => x.Equals(file.FullName, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         importEntries.Add(importStatusEntry);
                         NotifyOnUnauthorizedException(file);
@@ -290,19 +290,19 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
                         // HandleImportFilesSync moves or deletes the file based on the state
                         // written above. With any other state the file stays in Running.
-                        var s = HandleImportFilesSync(file);
-                        if (s != null)
+                        var entry = HandleImportFilesSync(file);
+                        if (entry != null)
                         {
-                            importEntries.Add(s);
+                            importEntries.Add(entry);
                         }
                     }
                     catch (UnauthorizedAccessException)
                     {
                         var file = fileList[counter];
                         var statusEntry = GetUnauthorizedFileStatusEntry(file);
-                        if (!FileAccesNotifications.Any(x => x.Equals(file.FullName, StringComparison.CurrentCultureIgnoreCase)))
+                        if (!FileAccessNotifications.Any(x => x.Equals(file.FullName, StringComparison.CurrentCultureIgnoreCase)))
                         {
-                            importEntries.Add(GetUnauthorizedFileStatusEntry(file));
+                            importEntries.Add(statusEntry);
 
                             NotifyOnUnauthorizedException(file);
                         }
@@ -518,8 +518,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     MoveFileToCompletedDirectoryAndRenameIfAlreadyExists(fileImportInfo, filePathInitial);
                 }
 
-                // PPS feedback reports the workplace and the ids. BEC template imports append the
-                // returned link.
+                // PPS feedback reports the workplace and the ids. Optimization template imports
+                // append the returned link.
                 if (_DirectoryTargetConfig.TargetAction == TargetActionType.Feedback && fileImportInfo.Ids != null)
                 {
                     importStatus.State = string.Format(CultureInfo.CurrentCulture, Res.ImportEntryImportFeedbackSucceeded, fileImportInfo.Workplace, string.Join(", ", fileImportInfo?.Ids));
@@ -557,7 +557,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         internal async Task MoveFilesToRunningDirectoryAndStartAction(List<ImportStatusEntry> importEntries, int numberOfFileToProcess)
         {
-            var d = new DirectoryInfo(_DiretoryPath);
+            var d = new DirectoryInfo(_DirectoryPath);
             // At most numberOfFileToProcess files are taken per pass, in the order the directory
             // returns them.
             var files = d.GetFiles(_ImportFileExtensionSearchPattern).Take(numberOfFileToProcess);
@@ -638,14 +638,12 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     else if (_DirectoryTargetConfig.Target == TargetType.IntelliDivide
                         || _DirectoryTargetConfig.Target == TargetType.IntelliDivideNesting)
                     {
-                        var optimizationImportInfo = await ProcessOptimizationImport(file, originalFileName);
-                        importInfo = optimizationImportInfo;
+                        importInfo = await ProcessOptimizationImport(file, originalFileName);
                     }
                     else if (_DirectoryTargetConfig.Target == TargetType.ProductionAssistCutting && 
                         _DirectoryTargetConfig.TargetAction == TargetActionType.SendToProductionAssist)
                     {
-                        var processingAssistInfo = await ProcessProductionAssistCutting(file, originalFileName);
-                        importInfo = processingAssistInfo;
+                        importInfo = await ProcessProductionAssistCutting(file, originalFileName);
                     }
 
                     // Writing the .info file marks the file as pending. If no branch matched, the
@@ -715,7 +713,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             if (targetConfig == null)
                 return (false, Res.InvalidConfigurationMessage);
 
-            // Only the Production and Simulation action groups are checked against the token. All
+            // Only the Optimization and Nesting action groups are checked against the token. All
             // other groups pass.
             if (_ActionGroupsToValidate.All(g => g != targetConfig.ActionGroup))
                 return (true, null);
@@ -816,7 +814,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                         },
                         Quantity = quantity,
                         Timestamp = timestamp
-                    }); ;
+                    });
                 }
             }
 
@@ -827,13 +825,13 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         {
             try
             {
-                var runningDirectory = Directory.CreateDirectory(Path.Combine(_DiretoryPath, "Running"));
+                var runningDirectory = Directory.CreateDirectory(Path.Combine(_DirectoryPath, "Running"));
                 _RunningDirectoryPath = runningDirectory.FullName;
 
-                var completedDirectory = Directory.CreateDirectory(Path.Combine(_DiretoryPath, "Completed"));
-                _CompletedDirecoryPath = completedDirectory.FullName;
+                var completedDirectory = Directory.CreateDirectory(Path.Combine(_DirectoryPath, "Completed"));
+                _CompletedDirectoryPath = completedDirectory.FullName;
 
-                var failedDirectory = Directory.CreateDirectory(Path.Combine(_DiretoryPath, "Failed"));
+                var failedDirectory = Directory.CreateDirectory(Path.Combine(_DirectoryPath, "Failed"));
                 _FailedDirectoryPath = failedDirectory.FullName;
             }
             catch (UnauthorizedAccessException exception)
@@ -856,7 +854,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         private void MoveFileToCompletedDirectoryAndRenameIfAlreadyExists(FileImportInfo info, string sourceFilePath)
         {
-            var movedFileInfo = new FileInfo(Path.Combine(_CompletedDirecoryPath, info.FileName));
+            var movedFileInfo = new FileInfo(Path.Combine(_CompletedDirectoryPath, info.FileName));
             var i = 1;
 
             while (File.Exists(movedFileInfo.FullName))
@@ -864,8 +862,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 // Name collision scheme: "a.csv" becomes "a(1).csv". If that exists, "(1)" is
                 // replaced by "(2)" and i is raised, and so on until a free name is found.
                 movedFileInfo = movedFileInfo.Name.Contains($"({i})")
-                    ? new FileInfo(Path.Combine(_CompletedDirecoryPath, movedFileInfo.Name.Replace($"({i})", $"({i += 1})")))
-                    : new FileInfo(Path.Combine(_CompletedDirecoryPath, movedFileInfo.Name.Replace(movedFileInfo.Extension, $"({i}){movedFileInfo.Extension}")));
+                    ? new FileInfo(Path.Combine(_CompletedDirectoryPath, movedFileInfo.Name.Replace($"({i})", $"({i += 1})")))
+                    : new FileInfo(Path.Combine(_CompletedDirectoryPath, movedFileInfo.Name.Replace(movedFileInfo.Extension, $"({i}){movedFileInfo.Extension}")));
             }
 
             File.Move(sourceFilePath, movedFileInfo.FullName);
@@ -977,7 +975,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         public string DisableDirectoryWatcher(IList<ImportStatusEntry> importEntries)
         {
             _WatcherDisabled = true;
-            _NotificationProvider.SetNoAccessError(_DiretoryPath);
+            _NotificationProvider.SetNoAccessError(_DirectoryPath);
 
             importEntries.Add(new ImportStatusEntry
             {
@@ -985,7 +983,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 State = Res.MonitoringStoppedMessage
             });
 
-            return _DiretoryPath;
+            return _DirectoryPath;
         }
 
         public void DisableDirectoryWatcher(InvalidConfigInfo invalidConfigInfo)
@@ -997,7 +995,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         private bool HasFilesInRunningFolder()
         {
             // Running is created if missing, so this check never fails on a missing folder.
-            var directoryInfo = new DirectoryInfo(Directory.CreateDirectory(Path.Combine(_DiretoryPath, "Running")).FullName);
+            var directoryInfo = new DirectoryInfo(Directory.CreateDirectory(Path.Combine(_DirectoryPath, "Running")).FullName);
             var infoFiles = directoryInfo.GetFiles(_ImportFileExtensionSearchPattern + infoExtension);
             return infoFiles.Any();
         }
@@ -1008,7 +1006,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             {
                 // Everything in Failed that has not been accessed for 7 days is deleted once, at
                 // construction.
-                Directory.GetFiles(Directory.CreateDirectory(Path.Combine(_DiretoryPath, "Failed")).FullName)
+                Directory.GetFiles(Directory.CreateDirectory(Path.Combine(_DirectoryPath, "Failed")).FullName)
                     .Select(f => new FileInfo(f))
                     .Where(f => f.LastAccessTime < DateTime.Now.AddDays(-daysToKeepErrorFiles))
                     .ToList()
@@ -1086,7 +1084,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             return importStatus;
         }
 
-        public static bool FolderIsAccesible(string path)
+        public static bool FolderIsAccessible(string path)
         {
             try
             {
@@ -1110,7 +1108,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             {
                 Timestamp = DateTime.Now,
                 State = Res.DirectoryAccessError,
-                FileName = _DiretoryPath,
+                FileName = _DirectoryPath,
                 Target = _DirectoryTargetConfig.Target.ToString()
             };
             importEntries.Add(importerror);

@@ -80,7 +80,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                     {
                         var messageText = Resources.Resources.FileNameCouldNotBeImportedMessage + Resources.Resources.FileUnauthorizedExceptionMessage;
                         _logger.LogError(ex, messageText, unauthorizedFileAccessEx.File.FullName);
-                        directoryWatcher.FileAccesNotifications.Add(unauthorizedFileAccessEx.File.FullName);
+                        directoryWatcher.FileAccessNotifications.Add(unauthorizedFileAccessEx.File.FullName);
                         // An unreadable file is logged and recorded on the watcher, which stays
                         // active. The pass goes on with the next watcher.
                         continue;

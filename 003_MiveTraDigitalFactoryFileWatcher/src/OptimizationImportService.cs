@@ -33,7 +33,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         public async Task<string> ExecuteZipImportAsync(Stream file, DirectoryTargetConfig targetConfig)
         {
             // Returns null, meaning no correlation id, when the file or config is missing, or when
-            // the target is neither Optimization nor UnspecifiedImport and the action is not
+            // the target is neither IntelliDivide nor IntelliDivideNesting and the action is not
             // Import.
             if ((file == null) || (targetConfig == null) || ((targetConfig.Target != TargetType.IntelliDivide) && (targetConfig.Target != TargetType.IntelliDivideNesting) && (targetConfig.TargetAction != TargetActionType.Import)))
             {
@@ -76,8 +76,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
             // The config must carry a machine, parameters and template. Otherwise this dereference
             // throws.
-            ImportDetails importResult = await this._OptimizationServices.IDImportViaTemplateAsync(info, targetConfig.ImportMachine.Id, targetConfig.ImportParameters.Id, targetConfig.ImportTemplate.Id, startOptimization);
-            return importResult;
+            return await this._OptimizationServices.IDImportViaTemplateAsync(info, targetConfig.ImportMachine.Id, targetConfig.ImportParameters.Id, targetConfig.ImportTemplate.Id, startOptimization);
         }
 
         /// <inheritdoc/>
@@ -169,14 +168,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             // The template list is fetched for the type that matches the action, so a template of
             // another type counts as missing.
             ICollection<ImportTemplate> templates = await this.GetImportTemplates(ApplicationLogic.GetTemplateTypeByTargetAction(directoryConfig.TargetAction)).ConfigureAwait(false);
-            (bool isValid, string errorMessage) templateValidationState = ValidateParameter(directoryConfig.ImportTemplate, templates, Resources.Resources.TemplateLabel);
-            if (!templateValidationState.isValid)
+            (bool isValid, string errorMessage) validationState = ValidateParameter(directoryConfig.ImportTemplate, templates, Resources.Resources.TemplateLabel);
+            if (!validationState.isValid)
             {
-                return templateValidationState;
+                return validationState;
             }
 
-            // For PunchingAssist only the template is checked, which matches what ExecuteSendToPA
-            // uses.
+            // For productionAssist Cutting only the template is checked, which matches what
+            // ExecuteSendToPA uses.
             if (directoryConfig.Target == TargetType.ProductionAssistCutting)
             {
                 // no more valdiation need if send to PA
@@ -186,17 +185,17 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             // Checks run in order: template, then machine, then parameters. The first failure is
             // returned, and later lookups are skipped.
             ICollection<ImportParameterMachine> machines = await this.GetImportMachines().ConfigureAwait(false);
-            templateValidationState = ValidateParameter(directoryConfig.ImportMachine, machines, Resources.Resources.MachineLabel);
-            if (!templateValidationState.isValid)
+            validationState = ValidateParameter(directoryConfig.ImportMachine, machines, Resources.Resources.MachineLabel);
+            if (!validationState.isValid)
             {
-                return templateValidationState;
+                return validationState;
             }
 
             ICollection<ImportParameter> parameters = await this.GetImportParameters().ConfigureAwait(false);
-            templateValidationState = ValidateParameter(directoryConfig.ImportParameters, parameters, Resources.Resources.ParametersLabel);
-            if (!templateValidationState.isValid)
+            validationState = ValidateParameter(directoryConfig.ImportParameters, parameters, Resources.Resources.ParametersLabel);
+            if (!validationState.isValid)
             {
-                return templateValidationState;
+                return validationState;
             }
 
             return (true, null);

@@ -19,8 +19,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// <inheritdoc/>
         public async Task<ICollection<FeedbackWorkplace>> GetFeedbackWorkplaces()
         {
-            GetFeedbackWorkplacesResult templates = await this._ProductionServices.PMGetFeedbackWorkplaces().ConfigureAwait(false);
-            return templates?.Workplaces;
+            GetFeedbackWorkplacesResult workplaces = await this._ProductionServices.PMGetFeedbackWorkplaces().ConfigureAwait(false);
+            return workplaces?.Workplaces;
         }
 
         /// <inheritdoc/>
@@ -35,10 +35,10 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 };
             }
 
-            FeedbackResult templates = await this._ProductionServices.PMWorkplaceFeedback(workplaceId, feedbackRequest).ConfigureAwait(false);
+            FeedbackResult result = await this._ProductionServices.PMWorkplaceFeedback(workplaceId, feedbackRequest).ConfigureAwait(false);
             // A null service reply is mapped to Failed, so callers always get a result with a
             // State.
-            return templates ?? new FeedbackResult
+            return result ?? new FeedbackResult
             {
                 State = FeedbackState.Failed,
             };

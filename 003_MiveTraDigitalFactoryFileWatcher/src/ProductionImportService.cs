@@ -46,15 +46,14 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         /// <inheritdoc/>
         public async Task<ImportDetails> ExecuteTemplateImportAsync(ImportFile file, DirectoryTargetConfig targetConfig)
         {
-            // Template imports need the ImportUsingTemplateId action and a non-null ImportTemplate
-            // on the config. Otherwise null is returned.
+            // Template imports need the ImportViaTemplate action and a non-null ImportTemplate on
+            // the config. Otherwise null is returned.
             if ((targetConfig.Target == TargetType.ProductionManager) && (targetConfig.TargetAction == TargetActionType.ImportViaTemplate) && (targetConfig.ImportTemplate != null))
             {
                 ImportFileInfo info = new ImportFileInfo();
                 info.Files.Add(file);
 
-                ImportDetails importResult = await this._ProductionServices.PMImportViaTemplateAsync(info, targetConfig.ImportTemplate.Id);
-                return importResult;
+                return await this._ProductionServices.PMImportViaTemplateAsync(info, targetConfig.ImportTemplate.Id);
             }
 
             return null;

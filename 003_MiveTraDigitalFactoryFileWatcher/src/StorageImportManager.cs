@@ -42,8 +42,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
         public void InitializeStorageImport()
         {
             Config config = _ConfigurationManager.Config;
-            // Without a StorageImport target, no service or timers are created, so the Stop and
-            // Dispose calls must handle null timers.
+            // Without an ImportViaWoodStore target, no service or timers are created, so the Stop
+            // and Dispose calls must handle null timers.
             if (config.DirectoryTargetConfigs.All(c => c.TargetAction != TargetActionType.ImportViaWoodStore))
             {
                 return;
@@ -51,8 +51,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
             _ImportStopped = false;
             _MaterialsService = _ClientServicesFactory.CreateMaterialsService(config.AccessToken);
-            _DailyTimer = new Timer(int.Parse("86400000")); // 1 day in ms
-            _EveryMinuteTimer = new Timer(int.Parse("60000")); // 1 minute in ms
+            _DailyTimer = new Timer(86400000); // 1 day in ms
+            _EveryMinuteTimer = new Timer(60000); // 1 minute in ms
             // Runs the first full import right away, before the timers are wired up. The daily
             // timer must already exist because the handler stops and restarts it, and that restart
             // is what first enables it.
@@ -65,7 +65,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
 
         public ImportInventoryRequest CreateImportRequest()
         {
-            DirectoryTargetConfig storageImportConfigs = GetStorageImportConfig();
+            DirectoryTargetConfig storageImportConfig = GetStorageImportConfig();
             IQueryable<Persistence.DbModels.WoodStoreBoard> woodStoreBoards = _BoardsRepository.GetBoards();
             IQueryable<Persistence.DbModels.WoodStoreBoardAllocation> woodStoreBoardsReservations =
                 _BoardsRepository.GetBoardsReservations();
@@ -75,7 +75,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
             return new ImportInventoryRequest
             {
                 UnitSystem = (UnitSystem)
-                    Enum.Parse(typeof(UnitSystem), storageImportConfigs.StorageImportParameters.UnitSystem),
+                    Enum.Parse(typeof(UnitSystem), storageImportConfig.StorageImportParameters.UnitSystem),
                 StorageSystemName = "woodStore",
                 InventoryType = InventoryType.Cuttingplan,
                 ImportMode = ImportMode.Synchronized,
@@ -85,7 +85,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Logic
                 {
                     TypeCode = i.TypeCode,
                     Quantity = i.Quantity,
-                    WorkstationName = $"woodStore-{storageImportConfigs.StorageImportParameters.Database}"
+                    WorkstationName = $"woodStore-{storageImportConfig.StorageImportParameters.Database}"
                 })
             };
         }

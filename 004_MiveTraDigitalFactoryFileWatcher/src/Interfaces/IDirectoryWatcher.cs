@@ -8,7 +8,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
         /// <summary>
         /// The second argument limits how many files are handled in one check.
         /// </summary>
-        Task CheckDirectoryForChangesAsync(List<ImportStatusEntry> importEntries, int nrOfFileProcesedOnCheck);
+        Task CheckDirectoryForChangesAsync(List<ImportStatusEntry> importEntries, int nrOfFilesProcessedOnCheck);
 
 
         /// <summary>
@@ -18,7 +18,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model.Interfaces
         string DisableDirectoryWatcher(IList<ImportStatusEntry> importEntries);
 
 
-        List<string> FileAccesNotifications { get; }
+        List<string> FileAccessNotifications { get; }
 
 
         void DisableDirectoryWatcher(InvalidConfigInfo invalidConfigInfo);
