@@ -129,7 +129,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI
             else
             {
                 // Disabling an entry that is not registered is not treated as an error.
-                key.DeleteValue(name, false); //assumption: throwOnMissingValue = false
+                key.DeleteValue(name, false);
             }
         }
     }

@@ -117,13 +117,13 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
             btnBack = new System.Windows.Forms.Button();
             lblAutostart = new System.Windows.Forms.Label();
             lblSettingsTitle = new System.Windows.Forms.Label();
-            pnlAbout = new System.Windows.Forms.Panel();
+            pnlSettings = new System.Windows.Forms.Panel();
             lblUpdateWarningMessage = new System.Windows.Forms.Label();
             btnLegalCompliance = new System.Windows.Forms.Button();
             checkBoxAutoUpdate = new System.Windows.Forms.CheckBox();
             labelAutoUpdate = new System.Windows.Forms.Label();
             checkBoxAutostart = new System.Windows.Forms.CheckBox();
-            pnlAbout.SuspendLayout();
+            pnlSettings.SuspendLayout();
             SuspendLayout();
             // 
             // btnBack
@@ -164,21 +164,21 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
             lblSettingsTitle.TabIndex = 0;
             lblSettingsTitle.Text = "Einstellungen";
             // 
-            // pnlAbout
+            // pnlSettings
             // 
-            pnlAbout.Controls.Add(lblUpdateWarningMessage);
-            pnlAbout.Controls.Add(btnLegalCompliance);
-            pnlAbout.Controls.Add(checkBoxAutoUpdate);
-            pnlAbout.Controls.Add(labelAutoUpdate);
-            pnlAbout.Controls.Add(checkBoxAutostart);
-            pnlAbout.Controls.Add(btnBack);
-            pnlAbout.Controls.Add(lblAutostart);
-            pnlAbout.Controls.Add(lblSettingsTitle);
-            pnlAbout.Location = new System.Drawing.Point(0, 0);
-            pnlAbout.Margin = new System.Windows.Forms.Padding(0);
-            pnlAbout.Name = "pnlAbout";
-            pnlAbout.Size = new System.Drawing.Size(706, 438);
-            pnlAbout.TabIndex = 14;
+            pnlSettings.Controls.Add(lblUpdateWarningMessage);
+            pnlSettings.Controls.Add(btnLegalCompliance);
+            pnlSettings.Controls.Add(checkBoxAutoUpdate);
+            pnlSettings.Controls.Add(labelAutoUpdate);
+            pnlSettings.Controls.Add(checkBoxAutostart);
+            pnlSettings.Controls.Add(btnBack);
+            pnlSettings.Controls.Add(lblAutostart);
+            pnlSettings.Controls.Add(lblSettingsTitle);
+            pnlSettings.Location = new System.Drawing.Point(0, 0);
+            pnlSettings.Margin = new System.Windows.Forms.Padding(0);
+            pnlSettings.Name = "pnlSettings";
+            pnlSettings.Size = new System.Drawing.Size(706, 438);
+            pnlSettings.TabIndex = 14;
             // 
             // lblUpdateWarningMessage
             // 
@@ -246,11 +246,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            Controls.Add(pnlAbout);
+            Controls.Add(pnlSettings);
             Name = "SettingsControl";
             Size = new System.Drawing.Size(706, 438);
-            pnlAbout.ResumeLayout(false);
-            pnlAbout.PerformLayout();
+            pnlSettings.ResumeLayout(false);
+            pnlSettings.PerformLayout();
             ResumeLayout(false);
         }
 
@@ -260,7 +260,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Forms
         private System.Windows.Forms.Button btnBack;
         private System.Windows.Forms.Label lblAutostart;
         private System.Windows.Forms.Label lblSettingsTitle;
-        private System.Windows.Forms.Panel pnlAbout;
+        private System.Windows.Forms.Panel pnlSettings;
         private System.Windows.Forms.CheckBox checkBoxAutostart;
         private System.Windows.Forms.Label labelAutoUpdate;
         internal System.Windows.Forms.CheckBox checkBoxAutoUpdate;

@@ -22,13 +22,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Helpers
         /// </summary>
         public static Control FindControlAtPoint(Control container, Point pos)
         {
-            Control child;
             foreach (Control c in container.Controls.Cast<Control>().Where(control => control.Visible))
             {
                 if (c.Bounds.Contains(pos))
                 {
-                    child = FindControlAtPoint(c, new Point(pos.X - c.Left, pos.Y - c.Top));
-                    return child ?? c;
+                    return FindControlAtPoint(c, new Point(pos.X - c.Left, pos.Y - c.Top)) ?? c;
                 }
             }
             return null;

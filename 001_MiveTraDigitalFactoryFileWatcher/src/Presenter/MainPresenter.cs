@@ -35,16 +35,16 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
         private ICollection<TargetEntry> _AvailableTargets = new List<TargetEntry>();
 
         private bool _IsRunning;
-        private bool _ErrorHasOccured;
+        private bool _ErrorHasOccurred;
         private bool _IsShowingInfo;
         private bool _AuthenticationHasFailed;
 
-        public MainPresenter(IMainView view, IConfigurationManager configurationManager, IApplicationLogic applicationLogic, PresenterViewFactory directoryTargetConfigurationFactory, IWatcherNotificationProvider notificationProvider, IWoodStoreDatabaseConfiguration woodStoreDatabaseConfiguration, LegalSettings legal, bool isAutostarted = false)
+        public MainPresenter(IMainView view, IConfigurationManager configurationManager, IApplicationLogic applicationLogic, PresenterViewFactory presenterViewFactory, IWatcherNotificationProvider notificationProvider, IWoodStoreDatabaseConfiguration woodStoreDatabaseConfiguration, LegalSettings legal, bool isAutostarted = false)
         {
             _MainView = view;
             _ConfigurationManager = configurationManager;
             _ApplicationLogic = applicationLogic;
-            _PresenterFactory = directoryTargetConfigurationFactory;
+            _PresenterFactory = presenterViewFactory;
             _NotificationProvider = notificationProvider;
             _WoodStoreDatabaseConfiguration = woodStoreDatabaseConfiguration;
 
@@ -86,7 +86,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
         private void ResetStatus(object sender, EventArgs e)
         {
             _IsShowingInfo = false;
-            _ErrorHasOccured = false;
+            _ErrorHasOccurred = false;
             UpdateStatus();
         }
 
@@ -147,7 +147,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
             ApplicationState state;
             if (_IsRunning)
             {
-                if (_ErrorHasOccured) state = ApplicationState.ImportError;
+                if (_ErrorHasOccurred) state = ApplicationState.ImportError;
                 else if (_IsShowingInfo) state = ApplicationState.ConfiguredRunningInfo;
                 else state = ApplicationState.ConfiguredRunning;
             }
@@ -271,7 +271,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
                 _ApplicationLogic.InitializeStorageImport();
                 // Folder rows are locked while watching so their configuration cannot change under
                 // a running watcher, and unlocked again on stop.
-                _DirectoryTargetPresenters.ToList().ForEach((view) => ((view.Value as DirectoryTargetPresenter)._View).Enabled = false);
+                _DirectoryTargetPresenters.ToList().ForEach((entry) => ((entry.Value as DirectoryTargetPresenter)._View).Enabled = false);
                 // Notification handlers are attached only while running and detached on stop, so
                 // starting twice without stopping would deliver each notice twice.
                 _NotificationProvider.NoAccessError += NoAccessErrorNotification;
@@ -283,7 +283,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
                 _MainView.UpdateActionButtons(Resources.Resources.ButtonStartLabel, false);
                 _ApplicationLogic.StopDirectoryWatchers();
                 _ApplicationLogic.StopStorageImport();
-                _DirectoryTargetPresenters.ToList().ForEach((view) => ((view.Value as DirectoryTargetPresenter)._View).Enabled = true);
+                _DirectoryTargetPresenters.ToList().ForEach((entry) => ((entry.Value as DirectoryTargetPresenter)._View).Enabled = true);
                 _NotificationProvider.NoAccessError -= NoAccessErrorNotification;
                 _NotificationProvider.ImportError -= ImportErrorNotification;
                 _IsRunning = false;
@@ -325,7 +325,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
             }
 
             _MainView.ShowErrorNotification(notificationTitle, notificationText);
-            _ErrorHasOccured = true;
+            _ErrorHasOccurred = true;
             UpdateStatus();
         }
 
@@ -341,7 +341,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Presenter
             }
 
             _MainView.ShowErrorNotification(notificationTitle, notificationText);
-            _ErrorHasOccured = true;
+            _ErrorHasOccurred = true;
             UpdateStatus();
         }
 

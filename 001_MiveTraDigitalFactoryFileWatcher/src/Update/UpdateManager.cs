@@ -55,7 +55,7 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Update
 
                                 // Every release to apply has its signature checked, e.g. with
                                 // 1.2.0 and 1.3.0 pending, both packages are opened.
-                                if (updates.ReleasesToApply.All(r => CheckValidPackageSignatureIssuerAsync(Path.Combine(updates.PackageDirectory, r.Filename))))
+                                if (updates.ReleasesToApply.All(r => CheckValidPackageSignatureIssuer(Path.Combine(updates.PackageDirectory, r.Filename))))
                                 {
                                     // The uninstaller registry entry is removed before applying
                                     // and written again afterwards, also when applying fails, so
@@ -90,11 +90,11 @@ namespace MiveTra.DigitalFactory.FileWatcher.UI.Update
         /// a chain that builds and a signer subject containing the expected common name. Any
         /// exception, including a missing executable entry, yields false.
         /// </summary>
-        private bool CheckValidPackageSignatureIssuerAsync(string packagePath)
+        private bool CheckValidPackageSignatureIssuer(string packagePath)
         {
             string mainModuleExeName = "FENTAVAN File Agent.exe";
             // The temporary copy sits next to the package and is overwritten on each check.
-            string tempFile = Path.Combine(Path.GetDirectoryName(packagePath), $"temp.exe");
+            string tempFile = Path.Combine(Path.GetDirectoryName(packagePath), "temp.exe");
             bool signatureValid = false;
 
             try
