@@ -18,21 +18,21 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
             Actions = new List<TargetActionEntry>()
         };
 
-        private static readonly TargetEntry _IntelliDivideManager = new TargetEntry
+        private static readonly TargetEntry _IntelliDivide = new TargetEntry
         {
             Type = TargetType.IntelliDivide,
             DisplayName = TargetNameOptimizationCutting,
             Actions = new List<TargetActionEntry>()
         };
 
-        private static readonly TargetEntry _ProductionAssistCuttingManager = new TargetEntry
+        private static readonly TargetEntry _ProductionAssistCutting = new TargetEntry
         {
             Type = TargetType.ProductionAssistCutting,
             DisplayName = TargetNameProductionAssistCutting,
             Actions = new List<TargetActionEntry>()
         };
 
-        private static readonly TargetEntry _IntelliDivideNestingManager = new TargetEntry
+        private static readonly TargetEntry _IntelliDivideNesting = new TargetEntry
         {
             Type = TargetType.IntelliDivideNesting,
             DisplayName = TargetNameOptimizationNesting,
@@ -86,9 +86,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
             // Clearing mutates the same objects that GetAll returns and that earlier callers may
             // still hold, so a later call changes what those callers see.
             _ProductionManager.Actions.Clear();
-            _IntelliDivideManager.Actions.Clear();
-            _ProductionAssistCuttingManager.Actions.Clear();
-            _IntelliDivideNestingManager.Actions.Clear();
+            _IntelliDivide.Actions.Clear();
+            _ProductionAssistCutting.Actions.Clear();
+            _IntelliDivideNesting.Actions.Clear();
             _ProductionAssist.Actions.Clear();
             _MaterialManager.Actions.Clear();
 
@@ -157,12 +157,12 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
                     OptimizationParametersCallback = optimizationParametersCallback,
                 };
 
-                _IntelliDivideManager.Actions.Add(importOptimizationEntry);
-                _IntelliDivideManager.Actions.Add(templateCutting);
-                _IntelliDivideManager.Actions.Add(templateCuttingExtended);
+                _IntelliDivide.Actions.Add(importOptimizationEntry);
+                _IntelliDivide.Actions.Add(templateCutting);
+                _IntelliDivide.Actions.Add(templateCuttingExtended);
                 // ActionGroup is set here but never reset by the clears above, so it keeps its
                 // value on later calls even when the group is gone.
-                _IntelliDivideManager.ActionGroup = GatewayActionGroup.Optimization;
+                _IntelliDivide.ActionGroup = GatewayActionGroup.Optimization;
 
                 // This action shares the Import display text but carries only the templates
                 // callback, with no machines or parameters callbacks.
@@ -173,8 +173,8 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
                     OptimizationTemplatesCallback = optimizationTemplatesCallback,
                 };
 
-                _ProductionAssistCuttingManager.Actions.Add(sendToProductionAssistAction);
-                _ProductionAssistCuttingManager.ActionGroup = GatewayActionGroup.Optimization;
+                _ProductionAssistCutting.Actions.Add(sendToProductionAssistAction);
+                _ProductionAssistCutting.ActionGroup = GatewayActionGroup.Optimization;
             }
 
             // The nesting actions mirror the cutting ones but use the nesting template action
@@ -208,10 +208,10 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
                     OptimizationParametersCallback = optimizationParametersCallback,
                 };
 
-                _IntelliDivideNestingManager.Actions.Add(importOptimizationEntry);
-                _IntelliDivideNestingManager.Actions.Add(templateNesting);
-                _IntelliDivideNestingManager.Actions.Add(templateNestingExtended);
-                _IntelliDivideNestingManager.ActionGroup = GatewayActionGroup.Nesting;
+                _IntelliDivideNesting.Actions.Add(importOptimizationEntry);
+                _IntelliDivideNesting.Actions.Add(templateNesting);
+                _IntelliDivideNesting.Actions.Add(templateNestingExtended);
+                _IntelliDivideNesting.ActionGroup = GatewayActionGroup.Nesting;
             }
 
             // The group name is compared as spelled in the gateway enum, Materialmanagement.
@@ -233,22 +233,22 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
                 targets.Add(_ProductionManager);
             }
 
-            if (_IntelliDivideManager.Actions.Any())
+            if (_IntelliDivide.Actions.Any())
             {
-                targets.Add(_IntelliDivideManager);
+                targets.Add(_IntelliDivide);
             }
 
-            if (_ProductionAssistCuttingManager.Actions.Any())
+            if (_ProductionAssistCutting.Actions.Any())
             {
                 // Only productionAssist Cutting receives the validity callback, and only when it
                 // is returned; once set it stays on the shared instance.
-                _ProductionAssistCuttingManager.IsValidCallback = isValidCallback;
-                targets.Add(_ProductionAssistCuttingManager);
+                _ProductionAssistCutting.IsValidCallback = isValidCallback;
+                targets.Add(_ProductionAssistCutting);
             }
 
-            if (_IntelliDivideNestingManager.Actions.Any())
+            if (_IntelliDivideNesting.Actions.Any())
             {
-                targets.Add(_IntelliDivideNestingManager);
+                targets.Add(_IntelliDivideNesting);
             }
 
             if (_ProductionAssist.Actions.Any())
@@ -275,9 +275,9 @@ namespace MiveTra.DigitalFactory.FileWatcher.Model
             return new List<TargetEntry>
             {
                 _ProductionManager,
-                _IntelliDivideManager,
-                _ProductionAssistCuttingManager,
-                _IntelliDivideNestingManager,
+                _IntelliDivide,
+                _ProductionAssistCutting,
+                _IntelliDivideNesting,
                 _ProductionAssist,
                 _MaterialManager
             };
